@@ -1,0 +1,9 @@
+using System;
+
+namespace BranoTec
+{
+	/// <summary>
+	/// Event Hanlder for <see cref="EventArgs"/>
+	/// </summary>
+	public delegate void MinTrayBtnClickedEventHandler(object sender, EventArgs e);
+}

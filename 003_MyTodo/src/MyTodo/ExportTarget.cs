@@ -1,0 +1,17 @@
+namespace MyTodo
+{
+	/// <summary>
+	/// Printer or File
+	/// </summary>
+	public enum ExportTarget
+	{
+		/// <summary>
+		/// Printer
+		/// </summary>
+		Printer,
+		/// <summary>
+		/// File
+		/// </summary>
+		File,
+	}
+}

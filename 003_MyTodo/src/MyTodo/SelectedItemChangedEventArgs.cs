@@ -1,0 +1,7 @@
+namespace MyTodo
+{
+	/// <summary>
+	/// Handler for <see cref="TodoEventArgs"/>
+	/// </summary>
+	public delegate void SelectedItemChangedEventHandler(object sender, TodoEventArgs e);
+}

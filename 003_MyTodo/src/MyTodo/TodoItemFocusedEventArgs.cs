@@ -1,0 +1,7 @@
+namespace MyTodo
+{
+	/// <summary>
+	/// Event Hanlder for <see cref="TodoEventArgs"/>
+	/// </summary>
+	public delegate void TodoItemFocusedEventHandler(object sender, TodoEventArgs e);
+}

@@ -1,0 +1,110 @@
+using System.Windows.Forms;
+
+namespace System.Windows.Forms
+{
+    /// <summary>
+    /// A TextBox that records a key combination instead of text: key presses are swallowed and the
+    /// box shows the combination, e.g. "CTRL + SHIFT + S".
+    /// </summary>
+    public class HotKeyBox : TextBox
+    {
+        Keys _lastkey;
+        /// <summary>
+        /// Gets or sets the value of the defined hotkey
+        /// </summary>
+        public Keys LastKey
+        {
+            get
+            {
+                return _lastkey;
+            }
+            set
+            {
+                _lastkey = value;
+                SetText(value);
+            }
+        }
+        /// <summary>
+        /// Called if a key has been pressed
+        /// </summary>
+        /// <param name="e"></param>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            SetKey(e, true);
+            e.Handled = true;
+        }
+        /// <summary>
+        /// Called if a key has been released
+        /// </summary>
+        /// <param name="e"></param>
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            SetKey(e, false);
+            e.Handled = true;
+        }
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            // Marks the character as handled so no typed character lands in the box.
+            e.Handled = true;
+        }
+        /// <summary>
+        /// Sets the hotkey by the given keydata
+        /// </summary>
+        /// <param name="e"></param>
+        /// <param name="down"></param>
+        void SetKey(KeyEventArgs e, bool down)
+        {
+        	Keys e2 = 0;
+
+        	// A modifier pressed alone gives no key code, only its flag. Ctrl alone then yields
+        	// Keys.Control with an empty key part.
+        	if (e.KeyCode != Keys.ControlKey && e.KeyCode != Keys.Menu &&
+        	    e.KeyCode != Keys.ShiftKey)
+        	{
+        		e2 = e.KeyCode;
+        	}
+
+        	if (e.Control)
+        		e2 = e2 | Keys.Control;
+
+        	if (e.Alt)
+        		e2 = e2 | Keys.Alt;
+
+        	if (e.Shift)
+        		e2 = e2 | Keys.Shift;
+
+            // Only key down records the combination. Releasing keys leaves the last combination
+            // shown.
+            if (down)
+            {
+                _lastkey = e2;
+                SetText(LastKey);
+            }
+        }
+        /// <summary>
+        /// Changes the text of the hotkeybox
+        /// </summary>
+        /// <param name="byKey"></param>
+        void SetText(Keys byKey)
+        {
+            string text = "";
+            if (((int)byKey & (int)Keys.Control) != 0)
+                text += " + CTRL";
+            if (((int)byKey & (int)Keys.Alt) != 0)
+                text += " + ALT";
+            if (((int)byKey & (int)Keys.Shift) != 0)
+                text += " + SHIFT";
+            // Clears the modifier bits so only the key code remains.
+            int rest = ((int)byKey) &
+                ~((int)Keys.Control) &
+                ~((int)Keys.Alt) &
+                ~((int)Keys.Shift);
+            if (rest != 0)
+                text += " + " + ((Keys)rest).ToString();
+            // Cuts the leading " + ". For Keys.None the text is empty and the box keeps its old
+            // text.
+            if (text.Length != 0)
+                this.Text = text.Substring(3);
+        }
+    }
+}
