@@ -10,13 +10,13 @@ namespace MyTodo
 	/// </summary>
 	public class Logger
 	{
-		private static Timer LogDeleter;
+		private static Timer LogDeleter = new Timer();
 		private static StatusBarPanel p;
 		private static DateTime LastLog;
 		private static DateTime LastAdd;
-		public static ArrayList LogMessages;
+		public static ArrayList LogMessages = new ArrayList();
 		private static bool LogFileWriteable;
-		private static string LogFile;
+		private static string LogFile = Path.Combine(RunningConfig.ConfigPath, "mytodo.log");
 
 		/// <summary>
 		/// A Title to show in the Log-Window and Add-Dialog
@@ -24,9 +24,8 @@ namespace MyTodo
 		public static string Title;
 		/// <summary>
 		/// The Interval in miliseconds in which Log's get deleted
-		/// 0 for forever
 		/// </summary>
-		public static int Interval;
+		public static int Interval = 5000;
 		/// <summary>
 		/// Occurs when a log is added
 		/// </summary>
@@ -48,6 +47,8 @@ namespace MyTodo
 			//check, if the LogFile is writeable
 			if(RunningConfig.DebugLevel > 0)
 			{
+				LogFileWriteable = true;
+				Directory.CreateDirectory(RunningConfig.ConfigPath);
 				DirectoryInfo di = new DirectoryInfo(Path.GetDirectoryName(LogFile));
 				if((di.Attributes & FileAttributes.ReadOnly) != 0)
 					LogFileWriteable = false;
@@ -80,6 +81,22 @@ namespace MyTodo
 			else
 				Logger.Add("Log file is not writeable, so do not wonder why it's not there.");
 		}
+		/// <summary>
+		/// The debug levels of messages that are only logged from that level on.
+		/// </summary>
+		public enum Verbosity
+		{
+			LOW = 1,
+			MEDIUM = 2,
+			HIGH = 4,
+			VERYHIGH = 8,
+		}
+
+		public static void Add(string Message, Verbosity Level)
+		{
+			Add(Message, (int)Level);
+		}
+
 		public static void Add(string Message)
 		{
 			Add(Message, 0);

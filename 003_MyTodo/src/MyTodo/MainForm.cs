@@ -467,7 +467,7 @@ namespace MyTodo
                 // active just leaves the button off.
                 RunningConfig.ShowMinTrayButton = 0;
                 MessageBox.Show("MyTodo has detected that you're using WinXP Styles\nand will deactivate the 'Minimize to tray'-button\nsince that button doesn't support WinXP Styles yet.\nTo reactivate it, close MyTodo and set for the\n'show.mintraybutton' key in the mytodo.ini file\nthe value '-1' (without the qoutation marks).","MyTodo",MessageBoxButtons.OK,MessageBoxIcon.Information);
-                RunningConfig.SaveValue(ConfigType.ShowMinTrayButton);
+                RunningConfig.SaveValue(ConfigType.ShowMinTrayBtn);
 			}
 		}
 
@@ -598,7 +598,7 @@ namespace MyTodo
 			// set here; wind_main_Resize keeps it current.
 			RunningConfig.MainWindowState = this.WindowState;
 			RunningConfig.SplitterPosition = splitter1.SplitPosition;
-			RunningConfig.SaveValue(ConfigType.MainWindowSplitter);
+			RunningConfig.SaveValue(ConfigType.SplitterPosition);
 			RunningConfig.SaveValue(ConfigType.MainWindowState);
 			RunningConfig.SaveValue(ConfigType.MainWindowSize);
 		}
@@ -2024,7 +2024,8 @@ namespace MyTodo
 			}
 
 			// Check if it's a valid todonode that is being dragged over the TreeView
-			OldNode.BackColor = Color.White; //reset colour
+			if (OldNode != null)
+				OldNode.BackColor = Color.White; //reset colour
 			if (e.Data.GetDataPresent("System.Windows.Forms.TreeNode", false) == true) 
 			{   
 				TreeNode MovingNode;  
@@ -2127,7 +2128,7 @@ namespace MyTodo
 						((TodoItem)OldNode.Tag).RefreshNode();
 					}
 				}
-				else	//reset the previous node we were hovering
+				else if (OldNode != null)	//reset the previous node we were hovering
 				{
 					OldNode.BackColor = SystemColors.Window;
 					((TodoItem)OldNode.Tag).RefreshNode();
@@ -2144,7 +2145,8 @@ namespace MyTodo
 		{
 			// this is a little inheritly wrong, but was done for being showy
 			// basically, it fires when we're no longer hovering the tview
-
+			if (OldNode == null)
+				return;
 			OldNode.BackColor = SystemColors.Window;
 			((TodoItem)OldNode.Tag).RefreshNode();
 		}

@@ -583,12 +583,12 @@ namespace MyTodo
 			return Convert.ToInt32(var);
 		}
 
-		public string Font2String(Font dafont, bool showcharset)
+		public static string Font2String(Font dafont, bool showcharset)
 		{
 			return Font2String(dafont, showcharset, false);
 		}
 
-		public string Font2String(Font dafont, bool showcharset, bool round)
+		public static string Font2String(Font dafont, bool showcharset, bool round)
 		{
 			string ret = "";
 			double size = dafont.Size;
@@ -611,7 +611,7 @@ namespace MyTodo
 		/// showcharset is true. Null, empty, too few fields or any parse error all fall back to
 		/// RunningConfig.DefaultFont.
 		/// </summary>
-		public System.Drawing.Font String2Font(string line)
+		public static System.Drawing.Font String2Font(string line)
 		{
 			// 0 - Charset
 			// 1 - Familie

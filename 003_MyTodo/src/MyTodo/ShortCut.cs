@@ -8,9 +8,10 @@ namespace MyTodo
 	{
 		//The link's shortcut file 
 		private static RenveRel.Samples.ShellLink.ShellShortcut myShortcut;
-		//Start menu item path  
+		//Start menu item path; where the system has none (Mono), the per-user autostart folder
 		private static string StartupPath = Environment.GetFolderPath
-			(Environment.SpecialFolder.Startup);
+			(Environment.SpecialFolder.Startup) != "" ? Environment.GetFolderPath(Environment.SpecialFolder.Startup)
+			: Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "autostart")).FullName;
 	 
 		public static string name = "MyTodo.lnk";
 		public static string description = "MyTodo";

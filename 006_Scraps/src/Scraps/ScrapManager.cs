@@ -322,7 +322,7 @@ namespace Scraps
         {
             // Clears the live shortcut so the keys pressed in the dialog do not trigger it. Cancel
             // in ScrapConfig reapplies the stored key.
-            systemHotkey1.Shortcut = Shortcut.None;
+            systemHotkey1.Shortcut = (Keys)Shortcut.None;
             ScrapConfig scfg = new ScrapConfig(this);
             scfg.ShowDialog();
             // The new hotkey is kept in RunningConfig only until this call writes it out.
