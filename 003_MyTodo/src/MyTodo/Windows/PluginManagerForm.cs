@@ -268,7 +268,7 @@ namespace MyTodo.Windows
 		/// </summary>
 		public bool IsDisabled(Type Subclass)
 		{
-			foreach (string str in rapid.RunningConfig.DisabledPlugins)
+			foreach (string str in MyTodo.RunningConfig.DisabledPlugins)
 			{
 				// Matching is case-insensitive on the full type name.
 				if (string.Compare(str, Subclass.FullName, true) == 0)
