@@ -33,5 +33,9 @@ namespace MyTodo
 		/// The parent item
 		/// </summary>
 		Parent,
+		/// <summary>
+		/// All properties at once
+		/// </summary>
+		all,
 	}
 }

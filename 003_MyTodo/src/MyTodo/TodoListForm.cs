@@ -237,7 +237,7 @@ namespace MyTodo
 			{
 				// The display mode is saved here, so a choice is kept only if the form is
 				// disposed.
-				RunningConfig.SaveValue(ConfigType.ez_list_display);
+				RunningConfig.SaveValue(ConfigType.ListDisplayType);
 
 				if (components != null) 
 				{
