@@ -96,6 +96,7 @@ namespace MyTodo
 			byte[] Block = new byte[1024];
 
 			string FullFile="";
+			MemoryStream Bytes = new MemoryStream();
 
 			// Fill string with File
 			while (BlockSize>0)
@@ -104,11 +105,12 @@ namespace MyTodo
 				// and that 0 also becomes the next request size, so no extra call follows.
 				BlockSize = st.Read(Block, 0, BlockSize);
 
-				// Each block is decoded on its own, so a multi-byte character split across a
-				// 1024-byte boundary decodes wrongly; this only holds for single-byte encodings.
-				FullFile+=RunningConfig.FileEncoding.GetString(Block, 0, BlockSize);
+				// The blocks are decoded together at the end, so a multi-byte character split
+				// across a 1024-byte boundary stays whole.
+				Bytes.Write(Block, 0, BlockSize);
 			}
 			st.Close();
+			FullFile = RunningConfig.FileEncoding.GetString(Bytes.ToArray());
 
 			Logger.Add("Read "+FullFile.Length+" Bytes.", 2);
 

@@ -28,6 +28,10 @@ namespace Scraps
         /// </summary>
         public bool Save = false;
         /// <summary>
+        /// The node selected when OK was pressed; the tree loses its selection once the dialog closes
+        /// </summary>
+        private TreeNode chosen;
+        /// <summary>
         /// Gets the ParentItem. The root is if AsProject is checked. Returns null
         /// if it is so. Under this there is the selected TreeNode in the treeview
         /// </summary>
@@ -35,12 +39,12 @@ namespace Scraps
         {
             get
             {
-                // Null means the item goes in at the top level. Otherwise a node must be selected,
-                // since SelectedNode is read without a check.
+                // Null means the item goes in at the top level. Otherwise a node must have been
+                // selected at OK, since it is read without a check.
                 if (chbx_asproject.Checked)
                     return null;
                 else
-                    return (TodoItem)treeView1.SelectedNode.Tag;
+                    return (TodoItem)chosen.Tag;
             }
         }
         /// <summary>
@@ -189,6 +193,7 @@ namespace Scraps
             // apart from cancel. It must be set before Close so the caller sees it once ShowDialog
             // returns.
             Save = true;
+            chosen = treeView1.SelectedNode;
             this.Close();
         }
         /// <summary>

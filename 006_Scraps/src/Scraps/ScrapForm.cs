@@ -114,6 +114,7 @@ namespace Scraps
             //
             // ScrapForm
             //
+            this.AutoScale = false;
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
             this.CancelButton = this.btn_leave;
             this.ClientSize = new System.Drawing.Size(288, 293);

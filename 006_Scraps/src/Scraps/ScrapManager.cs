@@ -157,14 +157,14 @@ namespace Scraps
         {
             get
             {
-                // Stored line breaks are escaped. "a\r\nb" is kept as "a&newline;b" and read back
-                // as "a\r\nb".
+                // Stored line breaks are escaped. "a\r\nb" (or "a\nb", as a text box under Mono
+                // gives) is kept as "a&newline;b" and read back as "a\r\nb".
                 return ((string)RunningConfig.GetConfig("Scraps", "scraptext")).Replace("&newline;", "\r\n");
             }
             set
             {
                 RunningConfig.SetConfig("Scraps", "scraptext",
-                                        value.Replace("\r\n", "&newline;"));
+                                        value.Replace("\r\n", "&newline;").Replace("\n", "&newline;"));
                 // Each assignment writes the text to the config file at once, not only when the
                 // section is saved.
                 RunningConfig.SaveValue("Scraps", "scraptext");
@@ -257,10 +257,10 @@ namespace Scraps
 
             if (sf.Selection == 1)
             {
-                // The cached notes item is reused only while it belongs to the open list.
-                // Otherwise an item named "Scraps" is looked up in List.Items and created if none
-                // is found.
-                if (ScrapItem == null || ScrapItem.ParentTodoList != List)
+                // The cached notes item is reused only while it belongs to the open list and was
+                // not deleted. Otherwise an item named "Scraps" is looked up in List.Items and
+                // created if none is found.
+                if (ScrapItem == null || ScrapItem.ParentTodoList != List || !List.Items.Contains(ScrapItem))
                 {
                     bool trutsch = false;
                     foreach (TodoItem iitem in List.Items)
@@ -320,11 +320,13 @@ namespace Scraps
         /// </summary>
         public void Configure()
         {
-            // Clears the live shortcut so the keys pressed in the dialog do not trigger it. Cancel
-            // in ScrapConfig reapplies the stored key.
+            // Clears the live shortcut so the keys pressed in the dialog do not trigger it. The
+            // stored key is applied again however the dialog closes, also after OK with the key
+            // unchanged.
             systemHotkey1.Shortcut = (Keys)Shortcut.None;
             ScrapConfig scfg = new ScrapConfig(this);
             scfg.ShowDialog();
+            ApplyHotKey(HotKey);
             // The new hotkey is kept in RunningConfig only until this call writes it out.
             RunningConfig.SaveValue("Scraps", "hotkey");
         }
