@@ -3,9 +3,6 @@ namespace MyTodo {
 	using System.Drawing;
 	using System.Collections;
 	using System.Windows.Forms;
-	using MyPluginBases;
-	using cs_IniHandler_Versions;
-	using cs_Logger;
 	
 	
 	public class PostItManager : PluginBase { 
@@ -92,7 +89,7 @@ namespace MyTodo {
 			this.PostIts.Remove(sender);
 		}
 
-		public void OnDataRead(Object sender, MyPluginBases.DataReadEventArgs e){
+		public void OnDataRead(Object sender, DataReadEventArgs e){
 			if (e.IsImport){
 				Logger.Add("PostIts: Notice that importing of PostIts is not available yet", Logger.Verbosity.LOW);
 				return;
@@ -104,7 +101,7 @@ namespace MyTodo {
 			
 			if(((TodoList)sender).IsTemporary) return;			
 
-			if(e.Format == MyPluginBases.FileFormat.TXT){
+			if(e.Format == FileFormat.CSV){
 				Logger.Add("PostIts: No todofile, loading skipped");
 				return;
 			}
@@ -136,6 +133,8 @@ namespace MyTodo {
 					// Tags, positions, settings and sizes are parallel lists and must stay in the
 					// same order as the write loop produces them.
 					for(int i = 0; i < TaskIDs.Length; i++){
+						// A note whose item is gone from the list is left out.
+						if(MyList.Items.GetItemByIndex(Convert.ToInt32(TaskIDs[i])) == null) continue;
 						GraphicsSize CurrentSize;
 						if (Sizes != null){
 							CurrentSize = (GraphicsSize) System.Enum.Parse(typeof(GraphicsSize), Sizes[i]);
@@ -157,8 +156,8 @@ namespace MyTodo {
 			}
 		}
 		
-		public void OnDataWrite(Object sender, MyPluginBases.DataWriteEventArgs e){
-			if (e.WriteType == MyPluginBases.WritingType.INTERNAL) return;
+		public void OnDataWrite(Object sender, DataWriteEventArgs e){
+			if (e.WriteType == WritingType.Export) return;
 			if(e.Data.GetType() != typeof(cs_Zip.ZipArchive)) return;
 			MyList = (TodoList)sender;
 			string postits = "";
@@ -188,7 +187,7 @@ namespace MyTodo {
 			PostItData.AddValue("Post-Its", "postits.sizes", sizes);
 			
 			cs_Zip.ZipArchive Archive = (cs_Zip.ZipArchive)e.Data;
-			byte[] tdt1 = System.Text.Encoding.Unicode.GetBytes(cs_IniHandlerDevelop.IniStructure.WriteIni2String(PostItData));
+			byte[] tdt1 = RunningConfig.FileEncoding.GetBytes(cs_IniHandlerDevelop.IniStructure.WriteIni2String(PostItData));
 			Archive["postits"].Write(tdt1, 0, tdt1.Length);
 			Logger.Add("PostIt Data written.", Logger.Verbosity.VERYHIGH);
 			

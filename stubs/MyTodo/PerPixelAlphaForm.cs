@@ -20,6 +20,9 @@ namespace MyTodo
 		{
 			this.FormBorderStyle = FormBorderStyle.None;
 			this.DoubleBuffered = true;
+			// the form is as big as its bitmap and stays where it is put
+			this.AutoScale = false;
+			this.StartPosition = FormStartPosition.Manual;
 		}
 
 		/// <summary>
