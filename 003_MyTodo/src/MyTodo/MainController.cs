@@ -22,8 +22,6 @@ namespace MyTodo
 			RunningConfig.LoadConfig();
 			Logger.Initialize(MyForm.statbar_log);
 
-			MyForm.Size = RunningConfig.MainWindowSize;
-			MyForm.WindowState = RunningConfig.MainWindowState;
 			MyForm.splitter1.SplitPosition = RunningConfig.SplitterPosition;
 			MyForm.m_notifyicon.Visible = RunningConfig.TrayIconAlwaysVisible;
 
@@ -35,6 +33,7 @@ namespace MyTodo
 			MyForm.todo_date.ValueChanged += new EventHandler(Panel_Changed);
 			MyForm.todo_time.ValueChanged += new EventHandler(Panel_Changed);
 			MyForm.todo_descbox.TextChanged += new EventHandler(Panel_Changed);
+			MyForm.todo_descbox.FontChanged += new EventHandler(Descbox_FontChanged);
 			MyForm.Load += new EventHandler(MyForm_Load);
 
 			TodoList.ListWindow = new TodoListForm();
@@ -49,10 +48,24 @@ namespace MyTodo
 				NewList().Open(file);
 		}
 
+		/// <summary>
+		/// Restores the window's size and state; under Mono a size set before Load leaves the description box unstretched.
+		/// </summary>
 		private void MyForm_Load(object sender, EventArgs e)
 		{
+			MyForm.Size = RunningConfig.MainWindowSize;
+			MyForm.WindowState = RunningConfig.MainWindowState;
 			if (StartHidden)
 				MyForm.BeginInvoke(new MethodInvoker(HideForm));
+		}
+
+		/// <summary>
+		/// Under Mono a new font gives the docked description box its first height back; a layout afterwards stretches it again.
+		/// </summary>
+		private void Descbox_FontChanged(object sender, EventArgs e)
+		{
+			if (MyForm.IsHandleCreated)
+				MyForm.BeginInvoke(new MethodInvoker(MyForm.todo_descbox.Parent.PerformLayout));
 		}
 
 		public TodoList NewList()

@@ -57,6 +57,10 @@ namespace MyTodo
 		private System.ComponentModel.Container components = null;
 		private ColorFontPickerForm p;
 		public bool OKPressed = false;
+		/// <summary>
+		/// The global font chosen in this dialog; it becomes RunningConfig.DefaultFont on OK.
+		/// </summary>
+		private Font NewFont = RunningConfig.DefaultFont;
 
 		public OptionsForm()
 		{
@@ -371,7 +375,7 @@ namespace MyTodo
 			// 
 			// btn_shct_remove
 			// 
-			this.btn_shct_remove.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+			this.btn_shct_remove.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
 			this.btn_shct_remove.Location = new System.Drawing.Point(186, 40);
 			this.btn_shct_remove.Name = "btn_shct_remove";
 			this.btn_shct_remove.Size = new System.Drawing.Size(67, 23);
@@ -668,6 +672,7 @@ namespace MyTodo
 			RunningConfig.FontSettings = ToInt(font_chbx1.Checked) | (ToInt(font_chbx2.Checked) << 1);
 			RunningConfig.TrayIconSingleClick = chbx_tray_single_click.Checked;
 			RunningConfig.TrayIconAlwaysVisible = chbx_tray_alwaysvisible.Checked;
+			RunningConfig.DefaultFont = NewFont;
 			// Colours and fonts are taken over only if the picker was opened. The arrays are
 			// copied, so later edits in the picker do not reach the running config.
 			if (p != null)
@@ -708,10 +713,10 @@ namespace MyTodo
 
 		private void font_set_Click(object sender, System.EventArgs e)
 		{
-			fontDialog1.Font = RunningConfig.DefaultFont;
+			fontDialog1.Font = NewFont;
 			fontDialog1.ShowDialog();
-			RunningConfig.DefaultFont = fontDialog1.Font;
-			grp_font.Text = "Using Font: " + Font2String(RunningConfig.DefaultFont, false, true);
+			NewFont = fontDialog1.Font;
+			grp_font.Text = "Using Font: " + Font2String(NewFont, false, true);
 
 		}
 
@@ -720,25 +725,28 @@ namespace MyTodo
 		/// </summary>
 		private void tabControl1_Enter(object sender, System.EventArgs e)
 		{
-			grp_font.Text = "Using Font: " + Font2String(RunningConfig.DefaultFont, false, true);
+			grp_font.Text = "Using Font: " + Font2String(NewFont, false, true);
 		}
 
 		private void btn_font_setdef_Click(object sender, System.EventArgs e)
 		{
-			RunningConfig.DefaultFont = DefaultConfig.DefaultFont;
-			grp_font.Text = "Using Font: " + Font2String(RunningConfig.DefaultFont, false, true);
+			NewFont = DefaultConfig.DefaultFont;
+			grp_font.Text = "Using Font: " + Font2String(NewFont, false, true);
 		}
 
 		private void btn_shct_assign_Click(object sender, System.EventArgs e)
 		{
 			AssignTodo();
-			UpdateForms();
+			// Only the two buttons follow; UpdateForms would undo the boxes changed so far.
+			btn_shct_assign.Enabled = ! TodoAssigned();
+			btn_shct_remove.Enabled = TodoAssigned();
 		}
 
 		private void btn_shct_remove_Click(object sender, System.EventArgs e)
 		{
 			RemoveTodo();
-			UpdateForms();
+			btn_shct_assign.Enabled = ! TodoAssigned();
+			btn_shct_remove.Enabled = TodoAssigned();
 		}
 
 		public void UpdateForms()

@@ -178,6 +178,8 @@ namespace MyTodo
 		public static void LoadValue(ConfigType Type)
 		{
 			int i = Find(Type);
+			// the default first: OptionsForm.String2Font falls back on DefaultFont while that is being read
+			Values[Type] = Settings[i + 2];
 			Values[Type] = FromIni(ReadFile().GetValue(MainSection, (string)Settings[i + 1]), Settings[i + 2]);
 		}
 
