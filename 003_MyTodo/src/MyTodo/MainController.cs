@@ -35,6 +35,7 @@ namespace MyTodo
 			MyForm.todo_descbox.TextChanged += new EventHandler(Panel_Changed);
 			MyForm.todo_descbox.FontChanged += new EventHandler(Descbox_FontChanged);
 			MyForm.Load += new EventHandler(MyForm_Load);
+			MyForm.Closed += new EventHandler(MyForm_Closed);
 
 			TodoList.ListWindow = new TodoListForm();
 			PluginManager = new rapid.Plugins.PluginManager(this);
@@ -57,6 +58,14 @@ namespace MyTodo
 			MyForm.WindowState = RunningConfig.MainWindowState;
 			if (StartHidden)
 				MyForm.BeginInvoke(new MethodInvoker(HideForm));
+		}
+
+		/// <summary>
+		/// The reminder window goes with the main window; disposing it keeps its display choice.
+		/// </summary>
+		private void MyForm_Closed(object sender, EventArgs e)
+		{
+			TodoList.ListWindow.Dispose();
 		}
 
 		/// <summary>

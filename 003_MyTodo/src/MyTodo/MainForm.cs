@@ -398,6 +398,10 @@ namespace MyTodo
 		/// </summary>
 		private System.Drawing.Size wndsize = new System.Drawing.Size();
 		/// <summary>
+		/// Set by the title-bar close while ShowMinTrayButton is 0; tmain_Closing then hides to the tray.
+		/// </summary>
+		private bool CloseToTray;
+		/// <summary>
 		/// The node last highlighted during a drag, restored on leave, on drop and when the hover
 		/// moves on.
 		/// </summary>
@@ -532,18 +536,10 @@ namespace MyTodo
 				// This only runs when ShowMinTrayButton is 0. In that mode the title-bar close
 				// hides the form to the tray instead of closing it.
 				Int32 value = wParam.ToInt32();
-				// Was it the default Close-Button?
+				// Was it the default Close-Button? The close that follows (from Windows, or the
+				// WM_CLOSE Mono sends after SC_CLOSE) is turned into hiding by tmain_Closing.
 				if (value == SC_CLOSE)
-				{
-					//then hide the window
-					this.Hide();
-					//and make the tray icon visible so that the user
-					//can continue to work with the app
-					m_notifyicon.Visible = true;
-					// Returning before base.WndProc keeps the default close from running, so
-					// Closing is never raised and the open list is not closed.
-					return;
-				}
+					CloseToTray = true;
 			}
 
 			// Is Windows or any other application trying to shutdown Windows?
@@ -581,6 +577,14 @@ namespace MyTodo
 		/// <param name="e"></param>
 		private void tmain_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			if (CloseToTray)
+			{
+				// the tray icon lets the user continue to work with the app
+				CloseToTray = false;
+				e.Cancel = true;
+				Base.HideForm();
+				return;
+			}
 			if (RunningConfig.CurrentList != null)
 			{
 				if (!RunningConfig.CurrentList.Close())
@@ -1489,9 +1493,10 @@ namespace MyTodo
 			// Requires a selected item; CheckForms enables Rename only when one exists.
 			RunningConfig.CurrentList.SelectedItem.MyNode.BeginEdit();
 
-			// While a label is being edited, Delete is moved to Ctrl+Del so the Del key edits the
-			// label text instead of deleting the item. TviewAfterLabelEdit sets it back.
-			this.ctx_todo_del.Shortcut = Shortcut.CtrlDel;
+			// While a label is being edited, Delete is disabled so the Del key edits the label
+			// text instead of deleting the item (Mono keeps a changed shortcut's old key).
+			// TviewAfterLabelEdit enables it again.
+			this.ctx_todo_del.Enabled = false;
 		}
 
 
@@ -1715,12 +1720,15 @@ namespace MyTodo
 				if (RunningConfig.CurrentList.Close())
 				{
 					RunningConfig.CurrentList = Base.NewList();
+					// applies the font and tab settings to the empty tree and the description
+					RunningConfig.CurrentList.RefreshList();
 					this.Text = "MyTodo - New Todo file";
 				}
 			}
 			else
 			{
 				RunningConfig.CurrentList = Base.NewList();
+				RunningConfig.CurrentList.RefreshList();
 				this.Text = "MyTodo - New Todo file";
 			}
 			
@@ -1933,8 +1941,8 @@ namespace MyTodo
 		/// </remarks>
 		private void p_tview_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			// allow hotkeys when a list is openend
-			if (e.Control && RunningConfig.CurrentList != null)
+			// allow hotkeys when a list is openend and an item is selected
+			if (e.Control && RunningConfig.CurrentList != null && RunningConfig.CurrentList.SelectedItem != null)
 			{
 				//Ctrl+D - Item is done
 				if (e.KeyCode == Keys.D)
@@ -1982,6 +1990,20 @@ namespace MyTodo
 			}
 		}
 
+
+		/// <summary>
+		/// Hands Ctrl+Up and Ctrl+Down in the tree to p_tview_KeyDown before the tree sees them:
+		/// Mono's tree moves its selection with the arrow key before it raises KeyDown.
+		/// </summary>
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (tview.Focused && (keyData == (Keys.Control | Keys.Up) || keyData == (Keys.Control | Keys.Down)))
+			{
+				p_tview_KeyDown(tview, new KeyEventArgs(keyData));
+				return true;
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
 
 		/// <summary>
 		/// Fired when the user starts dragging (left mouse button down on node).
@@ -2157,7 +2179,7 @@ namespace MyTodo
 		/// </summary>
 		private void TviewAfterLabelEdit(object sender, System.Windows.Forms.NodeLabelEditEventArgs e)
 		{
-			this.ctx_todo_del.Shortcut = Shortcut.Del;
+			this.ctx_todo_del.Enabled = true;
 		}
 
 		/// <summary>
@@ -2173,6 +2195,7 @@ namespace MyTodo
 
 				// Settings are written only when OK was pressed.
 				RunningConfig.SaveConfig();
+				m_notifyicon.Visible = RunningConfig.TrayIconAlwaysVisible || !this.Visible;
 				Logger.Add("Settings applied");
 			}
 			tmpform = null;

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace MyTodo
@@ -152,23 +153,26 @@ namespace MyTodo
 		}
 
 		/// <summary>
-		/// Gives the node the item's name, and the colour and font of its status or, while not done, its priority.
+		/// Gives the node the item's name, and the colour and font of its status or, while not done, its priority;
+		/// with the global font set for the tree (bit 0 of FontSettings) the font is that one in the same style.
 		/// </summary>
 		public void RefreshNode()
 		{
 			if (MyNode == null)
 				return;
 			MyNode.Text = Name;
+			Font font;
 			if (Status == TodoStatus.NotDone)
 			{
 				MyNode.ForeColor = RunningConfig.PriorityColors[(int)Priority];
-				MyNode.NodeFont = RunningConfig.PriorityFonts[(int)Priority];
+				font = RunningConfig.PriorityFonts[(int)Priority];
 			}
 			else
 			{
 				MyNode.ForeColor = RunningConfig.StatusColors[(int)Status - 1];
-				MyNode.NodeFont = RunningConfig.StatusFonts[(int)Status - 1];
+				font = RunningConfig.StatusFonts[(int)Status - 1];
 			}
+			MyNode.NodeFont = (RunningConfig.FontSettings & 1) != 0 ? new Font(RunningConfig.DefaultFont, font.Style) : font;
 		}
 
 		public void Dispose()

@@ -348,13 +348,14 @@ namespace MyTodo
 				item.RefreshNode();
 				item.MyNode.EnsureVisible();
 				if (Edit)
-				{
 					Main.MyForm.tview.SelectedNode = item.MyNode;
-					NewNamed = item;
-					item.MyNode.BeginEdit();
-				}
 			}
 			Main.MyForm.CheckForms();
+			if (Edit && item.MyNode != null)
+			{
+				NewNamed = item;
+				Main.MyForm.Tree_RenameTodo(this, EventArgs.Empty);
+			}
 			return item;
 		}
 
@@ -414,7 +415,7 @@ namespace MyTodo
 		}
 
 		/// <summary>
-		/// Rebuilds the tree from the items.
+		/// Rebuilds the tree from the items and applies the font and tab settings to the tree and the description.
 		/// </summary>
 		public void RefreshList()
 		{
@@ -423,6 +424,7 @@ namespace MyTodo
 			TreeView tview = Main.MyForm.tview;
 			TodoItem selected = SelectedItem;
 			tview.Font = (RunningConfig.FontSettings & 1) != 0 ? RunningConfig.DefaultFont : DefaultConfig.DefaultFont;
+			tview.ItemHeight = tview.Font.Height + 3;
 			Main.MyForm.todo_descbox.Font = (RunningConfig.FontSettings & 2) != 0 ? RunningConfig.DefaultFont : DefaultConfig.DefaultFont;
 			Main.MyForm.todo_descbox.AcceptsTab = RunningConfig.AllowTabs;
 			tview.BeginUpdate();
