@@ -313,9 +313,9 @@ namespace MyTodo
 			this.btn_complete.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Right | System.Windows.Forms.AnchorStyles.Bottom)));
 			this.btn_complete.Enabled = false;
 			this.btn_complete.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-			this.btn_complete.Location = new System.Drawing.Point(368, 141);
+			this.btn_complete.Location = new System.Drawing.Point(368, 137);
 			this.btn_complete.Name = "btn_complete";
-			this.btn_complete.Size = new System.Drawing.Size(104, 18);
+			this.btn_complete.Size = new System.Drawing.Size(104, 22);
 			this.btn_complete.TabIndex = 20;
 			this.btn_complete.Text = "Set status...";
 			this.btn_complete.Click += new System.EventHandler(this.btn_complete_Click);
@@ -355,9 +355,9 @@ namespace MyTodo
 			this.btn_open.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
 			this.btn_open.Enabled = false;
 			this.btn_open.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-			this.btn_open.Location = new System.Drawing.Point(0, 141);
+			this.btn_open.Location = new System.Drawing.Point(0, 137);
 			this.btn_open.Name = "btn_open";
-			this.btn_open.Size = new System.Drawing.Size(104, 18);
+			this.btn_open.Size = new System.Drawing.Size(104, 22);
 			this.btn_open.TabIndex = 17;
 			this.btn_open.Text = "Details";
 			this.btn_open.Click += new System.EventHandler(this.btn_open_Click);
@@ -391,7 +391,7 @@ namespace MyTodo
 			this.lvt_reminder.Location = new System.Drawing.Point(0, 22);
 			this.lvt_reminder.MultiSelect = false;
 			this.lvt_reminder.Name = "lvt_reminder";
-			this.lvt_reminder.Size = new System.Drawing.Size(474, 116);
+			this.lvt_reminder.Size = new System.Drawing.Size(474, 113);
 			this.lvt_reminder.Sorting = System.Windows.Forms.SortOrder.Ascending;
 			this.lvt_reminder.TabIndex = 16;
 			this.lvt_reminder.View = System.Windows.Forms.View.Details;
@@ -427,9 +427,9 @@ namespace MyTodo
 			this.btn_reschedule.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Right | System.Windows.Forms.AnchorStyles.Bottom)));
 			this.btn_reschedule.Enabled = false;
 			this.btn_reschedule.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-			this.btn_reschedule.Location = new System.Drawing.Point(256, 141);
+			this.btn_reschedule.Location = new System.Drawing.Point(256, 137);
 			this.btn_reschedule.Name = "btn_reschedule";
-			this.btn_reschedule.Size = new System.Drawing.Size(104, 18);
+			this.btn_reschedule.Size = new System.Drawing.Size(104, 22);
 			this.btn_reschedule.TabIndex = 21;
 			this.btn_reschedule.Text = "Reschedule...";
 			this.btn_reschedule.Click += new System.EventHandler(this.btn_reschedule_Click);
