@@ -30,27 +30,18 @@ namespace MyTodo.Tests
 		/// <summary>Clicks the menu entry and types FileName into the file dialog it opens.</summary>
 		void Import(string FileName)
 		{
-			Timer timer = new Timer();
-			timer.Interval = 200;
-			timer.Tick += delegate
+			TestHelper.OnDialog(delegate(Form f)
 			{
-				foreach (Form f in Application.OpenForms)
-				{
-					if (!f.Modal)
-						continue;
-					timer.Stop();
-					foreach (Control c in f.Controls)
-						if (c.GetType() == typeof(ComboBox) && c.Text.IndexOf("*.") < 0)
-							c.Text = FileName;
-					foreach (Control c in f.Controls)
-						if (c is Button && c.Text == "Open")
-						{
-							((Button)c).PerformClick();
-							return;
-						}
-				}
-			};
-			timer.Start();
+				foreach (Control c in f.Controls)
+					if (c.GetType() == typeof(ComboBox) && c.Text.IndexOf("*.") < 0)
+						c.Text = FileName;
+				foreach (Control c in f.Controls)
+					if (c is Button && c.Text == "Open")
+					{
+						((Button)c).PerformClick();
+						return;
+					}
+			});
 			foreach (MenuItem m in Main.m_todo_import.MenuItems)
 				if (m.Text == "Pre MyTodo 1.1 Files")
 					m.PerformClick();

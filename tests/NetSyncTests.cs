@@ -26,7 +26,7 @@ namespace MyTodo.Tests
 
 		static Control Field(object Target, string Name)
 		{
-			return (Control)Target.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Target);
+			return (Control)TestHelper.Field(Target, Name);
 		}
 
 		/// <summary>Fills the dialog as a user does and presses OK.</summary>

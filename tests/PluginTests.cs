@@ -51,14 +51,9 @@ namespace MyTodo.Tests
 			return null;
 		}
 
-		private static object Field(object Target, string Name)
-		{
-			return Target.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Target);
-		}
-
 		private static TileBoxItem Tile(PluginManagerForm Window, string Title)
 		{
-			foreach (TileBoxItem item in ((MessageListBox)Field(Window, "listBox1")).Items)
+			foreach (TileBoxItem item in ((MessageListBox)TestHelper.Field(Window, "listBox1")).Items)
 				if (item.Title == Title)
 					return item;
 			return null;
@@ -91,7 +86,7 @@ namespace MyTodo.Tests
 			PluginManagerForm window = OpenPlugins(form);
 			try
 			{
-				MessageListBox list = (MessageListBox)Field(window, "listBox1");
+				MessageListBox list = (MessageListBox)TestHelper.Field(window, "listBox1");
 				Assert.Equal(5, list.Items.Count);
 				// NetSync gives no version: it comes from its assembly, as its title and description do
 				TileBoxItem netsync = Tile(window, "NetSync");
@@ -99,15 +94,15 @@ namespace MyTodo.Tests
 				Assert.Equal("Network synchronisation settings", netsync.Description);
 				Assert.Equal("0.2", Tile(window, "Scraps").Version);
 
-				Button disable = (Button)Field(window, "btn_disable");
-				Button config = (Button)Field(window, "btn_config");
+				Button disable = (Button)TestHelper.Field(window, "btn_disable");
+				Button config = (Button)TestHelper.Field(window, "btn_config");
 				TileBoxItem clock = Tile(window, "Clock");
 				list.SelectedItem = clock;
 				Assert.False(config.Enabled);
 				disable.PerformClick();
 				Assert.False(clock.Enabled);
 				Assert.Equal("Enable", disable.Text);
-				Assert.True(((Label)Field(window, "lab_changes")).Visible);
+				Assert.True(((Label)TestHelper.Field(window, "lab_changes")).Visible);
 				Assert.Contains("plugins.disabled=MyTodo.Clock", File.ReadAllText(RunningConfig.ConfigFile));
 				disable.PerformClick();
 				Assert.True(clock.Enabled);

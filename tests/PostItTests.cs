@@ -33,11 +33,6 @@ namespace MyTodo.Tests
 			TestHelper.Stop(Main);
 		}
 
-		static object Field(object Target, string Name)
-		{
-			return Target.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Target);
-		}
-
 		/// <summary>Selects the item in the tree and clicks "As Post-It Note".</summary>
 		PostIt Show(TodoItem Item)
 		{
@@ -52,26 +47,18 @@ namespace MyTodo.Tests
 		/// <summary>The notes this test's plug-in holds.</summary>
 		int Count()
 		{
-			return ((System.Collections.ArrayList)Field(Manager, "PostIts")).Count;
+			return ((System.Collections.ArrayList)TestHelper.Field(Manager, "PostIts")).Count;
 		}
 
 		/// <summary>Opens the file; a message box on the way is closed and fails the test.</summary>
 		void Open(string FileName)
 		{
 			string shown = null;
-			Timer timer = new Timer();
-			timer.Interval = 200;
-			timer.Tick += delegate
+			Timer timer = TestHelper.OnDialog(delegate(Form f)
 			{
-				foreach (Form f in Application.OpenForms)
-					if (f.Modal)
-					{
-						shown = f.Text;
-						f.DialogResult = DialogResult.OK;
-						break;
-					}
-			};
-			timer.Start();
+				shown = f.Text;
+				f.DialogResult = DialogResult.OK;
+			});
 			Assert.True(Main.Base.NewList().Open(FileName));
 			timer.Dispose();
 			Assert.Null(shown);
@@ -110,7 +97,7 @@ namespace MyTodo.Tests
 			Assert.Equal(PostItManager.Medium.Size, note.MyForm.MyBitmap.Size);
 			note.MyForm.PostItSize = GraphicsSize.Big;
 			Assert.Equal(PostItManager.Big.Size, note.MyForm.MyBitmap.Size);
-			Assert.True(((MenuItem)Field(note.MyForm, "ctx_pstit_big")).Checked);
+			Assert.True(((MenuItem)TestHelper.Field(note.MyForm, "ctx_pstit_big")).Checked);
 		}
 
 		[Fact]

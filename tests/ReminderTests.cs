@@ -30,11 +30,6 @@ namespace MyTodo.Tests
 			Window.Dispose();
 		}
 
-		static object Field(object Target, string Name)
-		{
-			return Target.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Target);
-		}
-
 		static void Pump(int Milliseconds)
 		{
 			DateTime end = DateTime.Now.AddMilliseconds(Milliseconds);
@@ -57,7 +52,7 @@ namespace MyTodo.Tests
 
 		ListView Rows
 		{
-			get { return (ListView)Field(Window, "lvt_reminder"); }
+			get { return (ListView)TestHelper.Field(Window, "lvt_reminder"); }
 		}
 
 		string Names()
@@ -72,22 +67,13 @@ namespace MyTodo.Tests
 		void Press(string Handler, DialogResult Result, Action<Form> Answer)
 		{
 			Rows.Items[0].Selected = true;
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			timer.Interval = 200;
-			timer.Tick += delegate
+			TestHelper.OnDialog(delegate(Form f)
 			{
-				foreach (Form f in Application.OpenForms)
-					if (f.Modal)
-					{
-						timer.Stop();
-						Answer(f);
-						foreach (Control c in f.Controls)
-							if (c is Button && ((Button)c).DialogResult == Result)
-								((Button)c).PerformClick();
-						return;
-					}
-			};
-			timer.Start();
+				Answer(f);
+				foreach (Control c in f.Controls)
+					if (c is Button && ((Button)c).DialogResult == Result)
+						((Button)c).PerformClick();
+			});
 			TestHelper.Call(Window, Handler);
 		}
 
@@ -153,7 +139,7 @@ namespace MyTodo.Tests
 			Assert.Equal("Daily;", Names());
 
 			DateTimePicker date = null;
-			Press("btn_reschedule_Click", DialogResult.OK, delegate(Form f) { date = (DateTimePicker)Field(f, "dtp_date"); });
+			Press("btn_reschedule_Click", DialogResult.OK, delegate(Form f) { date = (DateTimePicker)TestHelper.Field(f, "dtp_date"); });
 			Assert.Equal(due.Date.AddDays(1), date.Value);
 			Assert.Equal(due.AddDays(1), item.Date);
 			Assert.Equal(ReminderType.Daily, item.Reminder);
@@ -166,7 +152,7 @@ namespace MyTodo.Tests
 		{
 			TodoItem item = Item("Call", null, ReminderType.AtTime, -60);
 			Pump(1100);
-			Press("btn_complete_Click", DialogResult.OK, delegate(Form f) { ((RadioButton)Field(f, "rad_done")).Checked = true; });
+			Press("btn_complete_Click", DialogResult.OK, delegate(Form f) { ((RadioButton)TestHelper.Field(f, "rad_done")).Checked = true; });
 			Assert.Equal(TodoStatus.Done, item.Status);
 			Assert.Equal("", Names());
 		}

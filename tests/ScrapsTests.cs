@@ -18,8 +18,6 @@ namespace MyTodo.Tests
 		TodoList List;
 		ScrapManager Manager;
 
-		delegate void DialogAction(Form Dialog);
-
 		public ScrapsTests()
 		{
 			Main = TestHelper.Start();
@@ -46,39 +44,16 @@ namespace MyTodo.Tests
 			return null;
 		}
 
-		static object Field(object Target, string Name)
-		{
-			return Target.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Target);
-		}
-
 		static void Click(Form Dialog, string Button)
 		{
-			((Button)Field(Dialog, Button)).PerformClick();
-		}
-
-		/// <summary>Runs Act on the next modal dialog.</summary>
-		static void OnDialog(DialogAction Act)
-		{
-			Timer timer = new Timer();
-			timer.Interval = 200;
-			timer.Tick += delegate
-			{
-				foreach (Form f in Application.OpenForms)
-					if (f.Modal)
-					{
-						timer.Stop();
-						Act(f);
-						return;
-					}
-			};
-			timer.Start();
+			((Button)TestHelper.Field(Dialog, Button)).PerformClick();
 		}
 
 		/// <summary>Presses the hot key and returns the pad.</summary>
 		ScrapForm Press()
 		{
 			TestHelper.Call(Manager, "systemHotkey1_Pressed");
-			return (ScrapForm)Field(Manager, "sf");
+			return (ScrapForm)TestHelper.Field(Manager, "sf");
 		}
 
 		TodoItem Root(string Name)
@@ -96,7 +71,7 @@ namespace MyTodo.Tests
 		[Fact]
 		public void HotKeyOpensThePadAndClosesIt()
 		{
-			SystemHotkey key = (SystemHotkey)Field(Manager, "systemHotkey1");
+			SystemHotkey key = (SystemHotkey)TestHelper.Field(Manager, "systemHotkey1");
 			Assert.Equal(Keys.Control | Keys.Shift | Keys.S, key.Shortcut);
 			Assert.True(key.IsRegistered);
 			ScrapForm pad = Press();
@@ -134,9 +109,9 @@ namespace MyTodo.Tests
 			ScrapForm pad = Press();
 			pad.ScrapText = "Call Bob\r\nabout it";
 			int copied = 0;
-			OnDialog(delegate(Form Dialog)
+			TestHelper.OnDialog(delegate(Form Dialog)
 			{
-				TreeView tree = (TreeView)Field(Dialog, "treeView1");
+				TreeView tree = (TreeView)TestHelper.Field(Dialog, "treeView1");
 				copied = tree.Nodes.Count;
 				tree.SelectedNode = tree.Nodes[0];
 				((PathSelectorForm)Dialog).TodoName = "Phone Bob";
@@ -150,7 +125,7 @@ namespace MyTodo.Tests
 			Assert.Equal("", pad.ScrapText);
 
 			pad.ScrapText = "Keep me";
-			OnDialog(delegate(Form Dialog) { Click(Dialog, "btn_cancel"); });
+			TestHelper.OnDialog(delegate(Form Dialog) { Click(Dialog, "btn_cancel"); });
 			Click(pad, "btn_additem");
 			Assert.Equal(1, project.Items.Count);
 			Assert.Equal("Keep me", pad.ScrapText);
@@ -163,14 +138,14 @@ namespace MyTodo.Tests
 			ScrapForm pad = Press();
 			pad.ScrapText = "Nowhere";
 			string said = "";
-			DialogAction answer = delegate(Form Dialog)
+			Action<Form> answer = delegate(Form Dialog)
 			{
-				said += Field(Dialog, "msgbox_text") + "|";
+				said += TestHelper.Field(Dialog, "msgbox_text") + "|";
 				Dialog.DialogResult = DialogResult.OK;
 			};
-			OnDialog(answer);
+			TestHelper.OnDialog(answer);
 			Click(pad, "btn_addscrap");
-			OnDialog(answer);
+			TestHelper.OnDialog(answer);
 			Click(pad, "btn_additem");
 			Assert.Equal("There is no list opened where I could add the item|There is no list opened where I could add the item|", said);
 			Assert.Equal("Nowhere", pad.ScrapText);
@@ -198,7 +173,7 @@ namespace MyTodo.Tests
 			Main = new MainForm(new CommandLine.Utility.Arguments(new string[0]));
 			Main.Show();
 			Manager = Find();
-			pad = (ScrapForm)Field(Manager, "sf");
+			pad = (ScrapForm)TestHelper.Field(Manager, "sf");
 			Assert.True(pad.Visible);
 			Assert.Equal("Line one\r\nline two", pad.ScrapText);
 			Assert.Equal(new Point(100, 120), pad.Location);
@@ -209,31 +184,31 @@ namespace MyTodo.Tests
 		public void ConfigureOkStoresAndAppliesTheKeyAndCancelKeepsIt()
 		{
 			Keys ctrlShiftK = Keys.Control | Keys.Shift | Keys.K;
-			OnDialog(delegate(Form Dialog)
+			TestHelper.OnDialog(delegate(Form Dialog)
 			{
-				((HotKeyBox)Field(Dialog, "txtbx_hotkey")).LastKey = ctrlShiftK;
+				((HotKeyBox)TestHelper.Field(Dialog, "txtbx_hotkey")).LastKey = ctrlShiftK;
 				Click(Dialog, "btn_ok");
 			});
 			Manager.Configure();
-			SystemHotkey key = (SystemHotkey)Field(Manager, "systemHotkey1");
+			SystemHotkey key = (SystemHotkey)TestHelper.Field(Manager, "systemHotkey1");
 			Assert.Equal(ctrlShiftK, key.Shortcut);
 			Assert.True(key.IsRegistered);
 			Assert.Contains("hotkey=K, Shift, Control", File.ReadAllText(RunningConfig.ConfigFile));
 
-			OnDialog(delegate(Form Dialog)
+			TestHelper.OnDialog(delegate(Form Dialog)
 			{
-				((HotKeyBox)Field(Dialog, "txtbx_hotkey")).LastKey = Keys.Control | Keys.J;
+				((HotKeyBox)TestHelper.Field(Dialog, "txtbx_hotkey")).LastKey = Keys.Control | Keys.J;
 				Click(Dialog, "btn_cancel");
 			});
 			Manager.Configure();
-			key = (SystemHotkey)Field(Manager, "systemHotkey1");
+			key = (SystemHotkey)TestHelper.Field(Manager, "systemHotkey1");
 			Assert.Equal(ctrlShiftK, key.Shortcut);
 			Assert.True(key.IsRegistered);
 
 			// OK with the key unchanged
-			OnDialog(delegate(Form Dialog) { Click(Dialog, "btn_ok"); });
+			TestHelper.OnDialog(delegate(Form Dialog) { Click(Dialog, "btn_ok"); });
 			Manager.Configure();
-			Assert.True(((SystemHotkey)Field(Manager, "systemHotkey1")).IsRegistered);
+			Assert.True(((SystemHotkey)TestHelper.Field(Manager, "systemHotkey1")).IsRegistered);
 		}
 
 		[Fact]

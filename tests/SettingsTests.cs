@@ -14,14 +14,9 @@ namespace MyTodo.Tests
 	/// </summary>
 	public class SettingsTests
 	{
-		static object Field(object Target, string Name)
-		{
-			return Target.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Target);
-		}
-
 		static void Check(object Target, string Box, bool Value)
 		{
-			((CheckBox)Field(Target, Box)).Checked = Value;
+			((CheckBox)TestHelper.Field(Target, Box)).Checked = Value;
 		}
 
 		/// <summary>Runs a button's click handler, as a click does (also on a tab not shown).</summary>
@@ -56,22 +51,13 @@ namespace MyTodo.Tests
 		static string Dialog(MainForm Form, string Handler)
 		{
 			string seen = null;
-			Timer timer = new Timer();
-			timer.Interval = 200;
-			timer.Tick += delegate
+			TestHelper.OnDialog(delegate(Form f)
 			{
-				foreach (Form f in Application.OpenForms)
-					if (f.Modal)
-					{
-						timer.Stop();
-						seen = f.Text;
-						foreach (Control c in f.Controls)
-							seen += "|" + c.Text;
-						f.DialogResult = DialogResult.OK;
-						return;
-					}
-			};
-			timer.Start();
+				seen = f.Text;
+				foreach (Control c in f.Controls)
+					seen += "|" + c.Text;
+				f.DialogResult = DialogResult.OK;
+			});
 			TestHelper.Call(Form, Handler);
 			return seen;
 		}
@@ -97,7 +83,7 @@ namespace MyTodo.Tests
 				Assert.False(RunningConfig.OpenLastUsedTodoList);
 				Assert.Equal(2, RunningConfig.FontSettings);
 				opt = Options(form);
-				Assert.True(((CheckBox)Field(opt, "chbx_desc_allowtabs")).Checked);
+				Assert.True(((CheckBox)TestHelper.Field(opt, "chbx_desc_allowtabs")).Checked);
 				Check(opt, "chbx_desc_allowtabs", false);
 				RunningConfig.DefaultFont = new Font(FontFamily.GenericSerif, 11);
 				Click(opt, "btn_font_setdef");
@@ -134,17 +120,17 @@ namespace MyTodo.Tests
 				item.Priority = PriorityType.High;
 				OptionsForm opt = Options(form);
 				Click(opt, "btn_edit_fonts");
-				ColorFontPickerForm picker = (ColorFontPickerForm)Field(opt, "p");
-				((ListBox)Field(picker, "listBox1")).SelectedIndex = (int)PriorityType.High;
-				((Azuria.Controls.ColorPicker.ColorPicker)Field(picker, "colorpicker")).SelectedColor = Color.DarkOrchid;
-				((ListBox)Field(picker, "listBox1")).SelectedIndex = 6; // Done
+				ColorFontPickerForm picker = (ColorFontPickerForm)TestHelper.Field(opt, "p");
+				((ListBox)TestHelper.Field(picker, "listBox1")).SelectedIndex = (int)PriorityType.High;
+				((Azuria.Controls.ColorPicker.ColorPicker)TestHelper.Field(picker, "colorpicker")).SelectedColor = Color.DarkOrchid;
+				((ListBox)TestHelper.Field(picker, "listBox1")).SelectedIndex = 6; // Done
 				Check(picker, "chbx_cstm_color", true);
-				((TextBox)Field(picker, "txtbx_red")).Text = "10";
-				((TextBox)Field(picker, "txtbx_green")).Text = "1x";
-				Assert.Equal(Color.LightCoral, ((TextBox)Field(picker, "txtbx_green")).BackColor);
+				((TextBox)TestHelper.Field(picker, "txtbx_red")).Text = "10";
+				((TextBox)TestHelper.Field(picker, "txtbx_green")).Text = "1x";
+				Assert.Equal(Color.LightCoral, ((TextBox)TestHelper.Field(picker, "txtbx_green")).BackColor);
 				Assert.Equal(Color.FromArgb(10, 0, 0).ToArgb(), picker.StatusColors[0].ToArgb());
-				((TextBox)Field(picker, "txtbx_green")).Text = "160";
-				((TextBox)Field(picker, "txtbx_blue")).Text = "50";
+				((TextBox)TestHelper.Field(picker, "txtbx_green")).Text = "160";
+				((TextBox)TestHelper.Field(picker, "txtbx_blue")).Text = "50";
 				Click(opt, "button_submit");
 
 				Assert.Equal(Color.DarkOrchid, item.MyNode.ForeColor);
@@ -154,7 +140,7 @@ namespace MyTodo.Tests
 
 				opt = Options(form);
 				Click(opt, "btn_edit_fonts");
-				Click(Field(opt, "p"), "btn_setdefault");
+				Click(TestHelper.Field(opt, "p"), "btn_setdefault");
 				Click(opt, "button_submit");
 				Assert.Equal(DefaultConfig.PriorityColors, RunningConfig.PriorityColors);
 				Assert.Equal(DefaultConfig.StatusColors, RunningConfig.StatusColors);
@@ -180,8 +166,8 @@ namespace MyTodo.Tests
 				Assert.Contains("Path=" + Application.ExecutablePath, File.ReadAllText(link));
 
 				opt = Options(form);
-				Assert.True(((CheckBox)Field(opt, "chbx_autostart")).Checked);
-				Assert.True(((CheckBox)Field(opt, "chbx_autostartupminimized")).Checked);
+				Assert.True(((CheckBox)TestHelper.Field(opt, "chbx_autostart")).Checked);
+				Assert.True(((CheckBox)TestHelper.Field(opt, "chbx_autostartupminimized")).Checked);
 				Check(opt, "chbx_autostartupminimized", false);
 				Click(opt, "button_submit");
 				Assert.Contains("Arguments=" + Environment.NewLine, File.ReadAllText(link));
@@ -191,7 +177,7 @@ namespace MyTodo.Tests
 				Click(opt, "button_submit");
 				Assert.False(File.Exists(link));
 				opt = Options(form);
-				Assert.False(((CheckBox)Field(opt, "chbx_autostart")).Checked);
+				Assert.False(((CheckBox)TestHelper.Field(opt, "chbx_autostart")).Checked);
 				Click(opt, "button_cancel");
 			}
 			finally
@@ -214,14 +200,14 @@ namespace MyTodo.Tests
 				Click(opt, "btn_shct_assign");
 				Assert.Equal("todo.file", Registry.ClassesRoot.OpenSubKey(".2do").GetValue(""));
 				Assert.Contains(Application.ExecutablePath, (string)Registry.ClassesRoot.OpenSubKey("todo.file\\shell\\open\\command").GetValue(""));
-				Assert.False(((Button)Field(opt, "btn_shct_assign")).Enabled);
-				Assert.True(((CheckBox)Field(opt, "chbx_desc_allowtabs")).Checked);
+				Assert.False(((Button)TestHelper.Field(opt, "btn_shct_assign")).Enabled);
+				Assert.True(((CheckBox)TestHelper.Field(opt, "chbx_desc_allowtabs")).Checked);
 
 				Click(opt, "btn_shct_remove");
 				Assert.Null(Registry.ClassesRoot.OpenSubKey(".2do"));
 				Assert.Null(Registry.ClassesRoot.OpenSubKey("todo.file"));
-				Assert.True(((Button)Field(opt, "btn_shct_assign")).Enabled);
-				Assert.False(((Button)Field(opt, "btn_shct_remove")).Enabled);
+				Assert.True(((Button)TestHelper.Field(opt, "btn_shct_assign")).Enabled);
+				Assert.False(((Button)TestHelper.Field(opt, "btn_shct_remove")).Enabled);
 			}
 			finally
 			{

@@ -52,6 +52,14 @@ namespace MyTodo.Tests
 		/// </summary>
 		public static void Answer(DialogResult Result)
 		{
+			OnDialog(delegate(Form f) { f.DialogResult = Result; });
+		}
+
+		/// <summary>
+		/// Runs Act on the next modal dialog, from a timer that stops then.
+		/// </summary>
+		public static Timer OnDialog(Action<Form> Act)
+		{
 			Timer timer = new Timer();
 			timer.Interval = 200;
 			timer.Tick += delegate
@@ -61,12 +69,21 @@ namespace MyTodo.Tests
 					if (f.Modal)
 					{
 						timer.Stop();
-						f.DialogResult = Result;
+						Act(f);
 						return;
 					}
 				}
 			};
 			timer.Start();
+			return timer;
+		}
+
+		/// <summary>
+		/// The value of an instance field, private ones too.
+		/// </summary>
+		public static object Field(object Target, string Name)
+		{
+			return Target.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Target);
 		}
 
 		public static string TempFile(string Name)
