@@ -96,6 +96,14 @@ namespace MyTodo.Tests
 			Assert.Equal("s3cret", Field(dlg, "txtbx_pwd").Text);
 			Assert.Equal("CORP", Field(dlg, "txtbx_domain").Text);
 			dlg.Dispose();
+
+			// authentication turned off with the proxy kept: no login is left stored
+			Ok("http://sync.example.org/todo", "proxy.example.org", "3128", null, null, null);
+			Restart();
+			Assert.Null(NetSyncManager.proxy.Credentials);
+			dlg = new NetSyncConfig();
+			Assert.False(((CheckBox)Field(dlg, "chbx_needsauth")).Checked);
+			dlg.Dispose();
 		}
 
 		[Fact]

@@ -339,6 +339,10 @@ namespace MyTodo
 					RunningConfig.SetConfig("NetSync", "proxy.password", 
 						DPAPI.Encrypt(DPAPI.KeyType.MachineKey, txtbx_pwd.Text, NetSyncManager.entropy, "Password"));
 					RunningConfig.SetConfig("NetSync", "proxy.domain", txtbx_domain.Text);
+				} else {
+					RunningConfig.SetConfig("NetSync", "proxy.user", "");
+					RunningConfig.SetConfig("NetSync", "proxy.password", "");
+					RunningConfig.SetConfig("NetSync", "proxy.domain", "");
 				}
 			}
 
