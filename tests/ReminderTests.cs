@@ -171,23 +171,40 @@ namespace MyTodo.Tests
 			Assert.True(Main.Visible);
 		}
 
+		/// <summary>The list's column-header row, a child control of the ListView under Mono.</summary>
+		Control Header
+		{
+			get { return (Control)typeof(ListView).GetField("header_control", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Rows); }
+		}
+
 		[Fact]
-		public void SystemMenuSticksToTheDesktopAndCloseHides()
+		public void SystemMenuSticksToTheDesktopInPlaceAndClosingHides()
 		{
 			Window.ShowForm();
+			Window.Location = new System.Drawing.Point(40, 50);
+			Pump(200);
+			Assert.True(Header.Visible);
 			Window.ContextMenu.MenuItems[0].PerformClick();
 			Pump(200);
 			Assert.True(Window.Sticker.SticksToDesktop);
 			Assert.Equal("Release from Desktop", Window.ContextMenu.MenuItems[0].Text);
+			Assert.Equal(new System.Drawing.Point(40, 50), Window.Location);
+			Assert.True(Header.Visible);
 			Window.ContextMenu.MenuItems[0].PerformClick();
 			Pump(200);
 			Assert.False(Window.Sticker.SticksToDesktop);
 			Assert.Equal("Stick to Desktop", Window.ContextMenu.MenuItems[0].Text);
+			Assert.Equal(new System.Drawing.Point(40, 50), Window.Location);
+			Assert.True(Header.Visible);
 
-			MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] {typeof(Message).MakeByRefType()}, null);
-			wndProc.Invoke(Window, new object[] {Message.Create(Window.Handle, TodoListForm.WM_SYSCOMMAND, new IntPtr(TodoListForm.SC_CLOSE), IntPtr.Zero)});
+			// the form's own close, as the title bar's close box sends it
+			Window.Close();
 			Assert.False(Window.Visible);
 			Assert.False(Window.IsDisposed);
+			MethodInfo click = typeof(MainForm).GetMethod("toolbar_ButtonClick", BindingFlags.Instance | BindingFlags.NonPublic);
+			Main.bar_reminder.Pushed = true;
+			click.Invoke(Main, new object[] {Main.toolbar, new ToolBarButtonClickEventArgs(Main.bar_reminder)});
+			Assert.True(Window.Visible);
 		}
 
 		[Theory]

@@ -1,5 +1,6 @@
 // Stand-in for FormGlue, which sticks a window to the desktop with Win32 calls: here the form is
-// kept at the bottom of the z-order, not on top and not in the taskbar, until it is released.
+// kept at the bottom of the z-order and not on top until it is released. ShowInTaskbar is left
+// alone, because changing it recreates the window under Mono.
 using System;
 using System.Windows.Forms;
 
@@ -13,7 +14,6 @@ namespace MyTodo
 		private Form m_Form;
 		private bool m_Sticks = false;
 		private bool m_OldTopMost;
-		private bool m_OldShowInTaskbar;
 
 		/// <summary>
 		/// Glue for the form with the given window handle.
@@ -32,7 +32,7 @@ namespace MyTodo
 		}
 
 		/// <summary>
-		/// Sends the form to the back and keeps it there, out of the taskbar.
+		/// Sends the form to the back and keeps it there, not on top.
 		/// </summary>
 		public void StickToDesktop()
 		{
@@ -40,16 +40,14 @@ namespace MyTodo
 				return;
 
 			m_OldTopMost = m_Form.TopMost;
-			m_OldShowInTaskbar = m_Form.ShowInTaskbar;
 			m_Form.TopMost = false;
-			m_Form.ShowInTaskbar = false;
 			m_Form.Activated += new EventHandler(Form_Activated);
 			m_Form.SendToBack();
 			m_Sticks = true;
 		}
 
 		/// <summary>
-		/// Gives the form back its former TopMost and taskbar settings.
+		/// Gives the form back its former TopMost setting.
 		/// </summary>
 		public void ReleaseFromDesktop()
 		{
@@ -58,7 +56,6 @@ namespace MyTodo
 
 			m_Form.Activated -= new EventHandler(Form_Activated);
 			m_Form.TopMost = m_OldTopMost;
-			m_Form.ShowInTaskbar = m_OldShowInTaskbar;
 			m_Sticks = false;
 		}
 

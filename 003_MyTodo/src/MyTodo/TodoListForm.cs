@@ -862,6 +862,10 @@ namespace MyTodo
     //***********
     private void TodoListForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
     {
+      // Any other close (the title bar's close box under Mono) only hides the form as well;
+      // MainController disposes it when the program ends.
+      e.Cancel = true;
+      this.Hide();
     }//***********
     //**********
     private void contextMenu1_Popup(object sender, System.EventArgs e)
