@@ -77,16 +77,21 @@ namespace MyTodo.Tests
 			TestHelper.Call(Window, Handler);
 		}
 
+		/// <summary>Clicks the toolbar's reminder toggle, which is Pushed after the click.</summary>
+		void PressReminderButton(bool Pushed)
+		{
+			Main.bar_reminder.Pushed = Pushed;
+			typeof(MainForm).GetMethod("toolbar_ButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(Main, new object[] {Main.toolbar, new ToolBarButtonClickEventArgs(Main.bar_reminder)});
+		}
+
 		[Fact]
 		public void WindowStartsHiddenAndTheToolbarButtonShowsAndHidesIt()
 		{
 			Assert.False(Window.Visible);
-			MethodInfo click = typeof(MainForm).GetMethod("toolbar_ButtonClick", BindingFlags.Instance | BindingFlags.NonPublic);
-			Main.bar_reminder.Pushed = true;
-			click.Invoke(Main, new object[] {Main.toolbar, new ToolBarButtonClickEventArgs(Main.bar_reminder)});
+			PressReminderButton(true);
 			Assert.True(Window.Visible);
-			Main.bar_reminder.Pushed = false;
-			click.Invoke(Main, new object[] {Main.toolbar, new ToolBarButtonClickEventArgs(Main.bar_reminder)});
+			PressReminderButton(false);
 			Assert.False(Window.Visible);
 		}
 
@@ -201,9 +206,7 @@ namespace MyTodo.Tests
 			Window.Close();
 			Assert.False(Window.Visible);
 			Assert.False(Window.IsDisposed);
-			MethodInfo click = typeof(MainForm).GetMethod("toolbar_ButtonClick", BindingFlags.Instance | BindingFlags.NonPublic);
-			Main.bar_reminder.Pushed = true;
-			click.Invoke(Main, new object[] {Main.toolbar, new ToolBarButtonClickEventArgs(Main.bar_reminder)});
+			PressReminderButton(true);
 			Assert.True(Window.Visible);
 		}
 
