@@ -102,11 +102,17 @@ namespace MyTodo.Tests
 			Item("Sub", project, ReminderType.AtTime, 3);
 			Item("Later", null, ReminderType.Daily, 3600);
 			Item("Done", null, ReminderType.AtTime, -60).Status = TodoStatus.Done;
-			Item("Due", null, ReminderType.Weekly, -60);
+			TodoItem due = Item("Due", null, ReminderType.Weekly, -60);
 			Pump(1100);
 			Assert.True(Window.Visible);
 			Assert.Equal("Due;", Names());
 			Pump(3000);
+			Assert.Equal("Due;Sub;", Names());
+
+			// put off while the important todos are shown, it pops up again when due
+			Window.ShowForm(1);
+			due.Date = DateTime.Now.AddSeconds(1);
+			Pump(2100);
 			Assert.Equal("Due;Sub;", Names());
 
 			List.Close(true);

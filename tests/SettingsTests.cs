@@ -138,12 +138,17 @@ namespace MyTodo.Tests
 				Assert.Equal(Color.DarkOrchid, RunningConfig.PriorityColors[(int)PriorityType.High]);
 				Assert.Equal(Color.FromArgb(10, 160, 50).ToArgb(), RunningConfig.StatusColors[0].ToArgb());
 
+				// a style changed after the defaults came back keeps the default colour
 				opt = Options(form);
 				Click(opt, "btn_edit_fonts");
-				Click(TestHelper.Field(opt, "p"), "btn_setdefault");
+				picker = (ColorFontPickerForm)TestHelper.Field(opt, "p");
+				((ListBox)TestHelper.Field(picker, "listBox1")).SelectedIndex = 6; // Done
+				Click(picker, "btn_setdefault");
+				Check(picker, "chbx_bold", true);
 				Click(opt, "button_submit");
 				Assert.Equal(DefaultConfig.PriorityColors, RunningConfig.PriorityColors);
 				Assert.Equal(DefaultConfig.StatusColors, RunningConfig.StatusColors);
+				Assert.True(RunningConfig.StatusFonts[0].Bold);
 			}
 			finally
 			{

@@ -49,7 +49,7 @@ namespace MyTodo
 		/// <summary>
 		/// Shows the settings dialog.
 		/// </summary>
-		public new void Configure()
+		public override void Configure()
 		{
 			NetSyncConfig cfg = new NetSyncConfig();
 			cfg.ShowDialog();

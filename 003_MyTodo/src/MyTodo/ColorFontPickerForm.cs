@@ -492,6 +492,8 @@ namespace MyTodo
 			this._StatusColors = (Color[])DefaultConfig.StatusColors.Clone();
 			this._StatusFonts = (Font[])DefaultConfig.StatusFonts.Clone();
 			this.RefillTree();
+			// the style controls show the defaults of the selected item, so a later change starts from them
+			this.listBox1_SelectedIndexChanged(sender, e);
 		}
 
 		/// <summary>

@@ -21,6 +21,8 @@ namespace MyTodo
 
 			regions = graphics.MeasureCharacterRanges(text, font, rect, format);
 			rect = regions[0].GetBounds(graphics);
+			regions[0].Dispose();
+			format.Dispose();
 
 			// Adds one and truncates toward zero, so a right edge of 42.3 gives 43.
 			return (int)(rect.Right + 1.0f);

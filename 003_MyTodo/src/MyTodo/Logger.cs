@@ -24,6 +24,7 @@ namespace MyTodo
 		public static string Title;
 		/// <summary>
 		/// The Interval in miliseconds in which Log's get deleted
+		/// 0 for forever
 		/// </summary>
 		public static int Interval = 5000;
 		/// <summary>
@@ -41,7 +42,8 @@ namespace MyTodo
 
 			// The timer stays off until the first level-0 message is shown in the status bar.
 			LogDeleter.Enabled = false;
-			LogDeleter.Interval = Interval;
+			if(Interval > 0)
+				LogDeleter.Interval = Interval;
 			LogDeleter.Tick+=new EventHandler(LogDeleter_Tick);
 
 			//check, if the LogFile is writeable
@@ -125,7 +127,7 @@ namespace MyTodo
 			{
 				// now show this Log to the User=> statusbar;)
 				LogDeleter.Enabled = false;
-				LogDeleter.Enabled = true;
+				LogDeleter.Enabled = Interval > 0;
 				if(p != null)
 					p.Text = Message;
 			}

@@ -516,6 +516,8 @@ namespace MyTodo
 				// The user gets a generic notice; the details go only to the log.
 				MessageBox.Show("MyTodo has encountered an unexpected Error and needs to be closed.\r\nThe error has been logged - please send the mytodo.log to the MyTodo\r\nDeveloper Alex Sample (support@mytodo.example)");
 			}			
+			// the mutex is held until the program ends
+			GC.KeepAlive(mutex);
 		}
 
 		/// <summary>
@@ -1777,6 +1779,7 @@ namespace MyTodo
 		{
 			RTFExportForm tmpexprtf = new RTFExportForm(RunningConfig.CurrentList,ExportTarget.Printer);
 			tmpexprtf.ShowDialog();
+			tmpexprtf.Dispose();
 		}
 
 		/// <summary>
@@ -1787,6 +1790,7 @@ namespace MyTodo
 		{
 			RTFExportForm tmpexprtf = new RTFExportForm(RunningConfig.CurrentList,ExportTarget.File);
 			tmpexprtf.ShowDialog();
+			tmpexprtf.Dispose();
 		}
 
 		/// <summary>
@@ -1844,6 +1848,7 @@ namespace MyTodo
 		{
 			InfoForm info = new InfoForm();
 			info.ShowDialog();
+			info.Dispose();
 		}
 
 		/// <summary>

@@ -62,10 +62,9 @@ namespace MyTodo
 		#endregion
 
 		/// <summary>
-		/// This method is not virtual, so a call through a PluginBase reference always runs this
-		/// empty body.
+		/// Shows the plugin's settings; a configurable plugin overrides it.
 		/// </summary>
-		public void Configure()
+		public virtual void Configure()
 		{
 		}
 	}

@@ -285,6 +285,7 @@ namespace MyTodo
 					RichTextBox rtb = test.GetRTF();
 					rtb.SaveFile(dlg.FileName, System.Windows.Forms.RichTextBoxStreamType.RichText);
 				}
+				dlg.Dispose();
 			}
 			this.Close();
 		}

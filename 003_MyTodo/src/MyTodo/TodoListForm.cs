@@ -520,8 +520,7 @@ namespace MyTodo
       Color color;
       string[] temp;
 
-      // The same array is reused for every row. If Description is null, column 3 keeps the
-      // previous item's text.
+      // The same array is reused for every row, so each column is set for every item.
       string[] parameters = new string[4];
       ArrayList temp_items;
 
@@ -564,6 +563,8 @@ namespace MyTodo
 					// over from CRLF text.
 					parameters[3] = temp[0].TrimEnd();
 				}
+				else
+					parameters[3] = "";
 				switch (item.Status)
 				{
 					case TodoStatus.Done:
@@ -736,10 +737,12 @@ namespace MyTodo
          e.Property == TodoItemProperty.Date)
       {
         // The row is removed only in reminder mode. In important mode a lapsed reminder does not
-        // remove the row.
+        // remove the row, but the item leaves the reminder set so that it is shown when due again.
         if(cmbx_display.SelectedIndex == 0 &&
            !((TodoItem)sender).HasValidReminder)
           RemoveItem((TodoItem)sender);
+        else if(!((TodoItem)sender).HasValidReminder)
+          ReminderItems.Remove(sender);
       }
 
       //list changed

@@ -318,7 +318,7 @@ namespace Scraps
         /// <summary>
         /// Opens the Configuration Dialog
         /// </summary>
-        public void Configure()
+        public override void Configure()
         {
             // Clears the live shortcut so the keys pressed in the dialog do not trigger it. The
             // stored key is applied again however the dialog closes, also after OK with the key

@@ -372,7 +372,7 @@ namespace MyTodo.Windows
 				NewArray = new string[RunningConfig.DisabledPlugins.Length - 1];
 				foreach(string val in RunningConfig.DisabledPlugins)
 				{	// Goes through all values, adds all except current
-					if (val != _Sub)
+					if (string.Compare(val, _Sub, true) != 0)
 					{
 						NewArray[Offset] = val;
 						++Offset;
@@ -412,6 +412,12 @@ namespace MyTodo.Windows
 		private void btn_close_Click(object sender, EventArgs e)
 		{
 			Close();
+		}
+
+		protected override void OnClosed(EventArgs e)
+		{
+			Application.RemoveMessageFilter(this);
+			base.OnClosed(e);
 		}
 	}
 }
