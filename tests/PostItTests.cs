@@ -124,11 +124,16 @@ namespace MyTodo.Tests
 			item.Name = "Call the plumber today";
 			Assert.NotSame(before, form.MyBitmap);
 
-			// deleting the item closes its note
+			// deleting the item closes its note, which reports that once
+			int disposed = 0;
+			EventHandler count = delegate { disposed++; };
+			PostIt.ItemDisposed += count;
 			Main.tview.SelectedNode = item.MyNode;
 			List.DeleteItem();
+			PostIt.ItemDisposed -= count;
 			Assert.Null(Manager.PostItByIndex(item.Index));
 			Assert.True(form.IsDisposed);
+			Assert.Equal(1, disposed);
 		}
 
 		[Fact]

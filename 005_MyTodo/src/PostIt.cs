@@ -153,21 +153,22 @@ namespace MyTodo
 
             if (this.MyForm != null)
             {
+                PostItForm form = this.MyForm;
+                // Cleared first: Close raises Closed, which re-enters Dispose(false) through
+                // Form_Disposed before this call returns, and a later Dispose finds nothing to do.
+                this.MyForm = null;
+
                 //If note active, close it
                 if (CloseForm)
                 {
-                    Logger.Add("Disposing PostIt for item " + this.MyForm.Note.Name);
-                    // Close raises Closed, which re-enters Dispose(false) through Form_Disposed
-                    // before this call returns.
-                    this.MyForm.Close();
+                    Logger.Add("Disposing PostIt for item " + form.Note.Name);
+                    form.Close();
                 }
+
+                //Trigger event if there are consumers, once for this PostIt
+                if (PostIt.ItemDisposed != null)
+                    ItemDisposed(this, new EventArgs());
             }
-
-            this.MyForm = null;
-
-            //Trigger event if there are consumers
-            if (PostIt.ItemDisposed != null)
-                ItemDisposed(this, new EventArgs());
         }
 
         /// <summary>
@@ -410,6 +411,8 @@ namespace MyTodo
                 g.DrawString(this.TruncateString(TodoNote.Name, MyHeadFont, g, r.Width), MyHeadFont, MyStringBrush, r.X, r.Y);
                 g.DrawString(TodoNote.Description, BodyFont, MyStringBrush, new RectangleF(r.X, r.Y + MyHeadFont.Height, r.Width, r.Height - MyHeadFont.Height));
                 g.DrawImage(b, 0, 0);
+                MyStringBrush.Dispose();
+                g.Dispose();
 
                 SetBitmap(b);
             }
