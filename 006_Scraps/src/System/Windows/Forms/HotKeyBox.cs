@@ -101,10 +101,8 @@ namespace System.Windows.Forms
                 ~((int)Keys.Shift);
             if (rest != 0)
                 text += " + " + ((Keys)rest).ToString();
-            // Cuts the leading " + ". For Keys.None the text is empty and the box keeps its old
-            // text.
-            if (text.Length != 0)
-                this.Text = text.Substring(3);
+            // Cuts the leading " + ". For Keys.None the text is empty and so is the box.
+            this.Text = text.Length != 0 ? text.Substring(3) : "";
         }
     }
 }
