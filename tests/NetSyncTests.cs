@@ -128,6 +128,13 @@ namespace MyTodo.Tests
 			Ok("", "proxy.example.org", "8080", null, null, null);
 			Restart();
 			Assert.Equal(new Uri("http://proxy.example.org:8080/"), NetSyncManager.proxy.Address);
+
+			// an empty address: the dialog says so and stores nothing
+			string shown = null;
+			TestHelper.OnDialog(delegate(Form f) { shown = f.Text; f.DialogResult = DialogResult.OK; });
+			Ok("http://other.example.org/", "", "8080", null, null, null);
+			Assert.Equal("NetSync Settings", shown);
+			Assert.DoesNotContain("other.example.org", Ini);
 			Assert.Null(NetSyncManager.proxy.Credentials);
 
 			// a login stored on another machine cannot be decrypted: the login stays empty

@@ -313,7 +313,13 @@ namespace MyTodo
 			RunningConfig.SetConfig("NetSync", "server.url", txtbx_url.Text);
 			
 			if(chbx_proxy.Checked) {
-				NetSyncManager.proxy = new System.Net.WebProxy(txtbx_adress.Text + ":" +txtbx_port.Text, true);
+				try {
+					NetSyncManager.proxy = new System.Net.WebProxy(txtbx_adress.Text + ":" +txtbx_port.Text, true);
+				} catch(UriFormatException ex) {
+					// an empty address or a port that is no number: the dialog stays open to mend it
+					MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return;
+				}
 			} else {
 				NetSyncManager.proxy = null;
 				// Delete eventually stored settings
