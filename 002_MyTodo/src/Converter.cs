@@ -46,10 +46,11 @@ namespace MyTodo
 		{
 			try
 			{
-				m_todo_import_old.Index=1;
 				m_todo_import_old.Text="Pre MyTodo 1.1 Files";
 				m_todo_import_old.Click+=new EventHandler(m_todo_import_old_Click);
 				((Menu) Main.MyForm.m_todo_import).MenuItems.Add(m_todo_import_old);
+				// the index takes effect only once the item is in the menu
+				m_todo_import_old.Index=1;
 			}
 			catch (Exception E)
 			{
@@ -87,6 +88,7 @@ namespace MyTodo
 			// Quit if the filestream isn't readable
 			if (st.CanRead == false)
 			{
+				st.Close();
 				MessageBox.Show("Unable to read Todofile");
 				return;
 			}
@@ -98,18 +100,24 @@ namespace MyTodo
 			string FullFile="";
 			MemoryStream Bytes = new MemoryStream();
 
-			// Fill string with File
-			while (BlockSize>0)
+			// Fill string with File; the file is closed also when reading fails
+			try
 			{
-				// Read may return fewer bytes than asked; the loop ends only when it returns 0,
-				// and that 0 also becomes the next request size, so no extra call follows.
-				BlockSize = st.Read(Block, 0, BlockSize);
+				while (BlockSize>0)
+				{
+					// Read may return fewer bytes than asked; the loop ends only when it returns 0,
+					// and that 0 also becomes the next request size, so no extra call follows.
+					BlockSize = st.Read(Block, 0, BlockSize);
 
-				// The blocks are decoded together at the end, so a multi-byte character split
-				// across a 1024-byte boundary stays whole.
-				Bytes.Write(Block, 0, BlockSize);
+					// The blocks are decoded together at the end, so a multi-byte character split
+					// across a 1024-byte boundary stays whole.
+					Bytes.Write(Block, 0, BlockSize);
+				}
 			}
-			st.Close();
+			finally
+			{
+				st.Close();
+			}
 			FullFile = RunningConfig.FileEncoding.GetString(Bytes.ToArray());
 
 			Logger.Add("Read "+FullFile.Length+" Bytes.", 2);
