@@ -27,11 +27,13 @@ namespace MyTodo.Tests
 			TestHelper.Stop(Main);
 		}
 
-		/// <summary>Clicks the menu entry and types FileName into the file dialog it opens.</summary>
-		void Import(string FileName)
+		/// <summary>Clicks the menu entry and types FileName into the file dialog it opens; Then gets the next dialog.</summary>
+		void Import(string FileName, Action<Form> Then = null)
 		{
 			TestHelper.OnDialog(delegate(Form f)
 			{
+				if (Then != null)
+					TestHelper.OnDialog(Then);
 				foreach (Control c in f.Controls)
 					if (c.GetType() == typeof(ComboBox) && c.Text.IndexOf("*.") < 0)
 						c.Text = FileName;
@@ -96,6 +98,14 @@ namespace MyTodo.Tests
 			Assert.Equal(1, List.Items.Count);
 			Assert.Equal("Plain", List.Items[0].Name);
 			Assert.NotNull(List.Items[0].MyNode);
+
+			// .todo but not compressed: reported, and nothing is added
+			string plain = TestHelper.TempFile("plain.todo");
+			File.Copy(file, plain, true);
+			bool refused = false;
+			Import(plain, delegate(Form f) { refused = true; f.DialogResult = DialogResult.OK; });
+			Assert.True(refused);
+			Assert.Equal(1, List.Items.Count);
 		}
 
 		[Fact]

@@ -100,7 +100,7 @@ namespace MyTodo
 			string FullFile="";
 			MemoryStream Bytes = new MemoryStream();
 
-			// Fill string with File; the file is closed also when reading fails
+			// Fill string with File; a file that is no old todo file is reported and closed
 			try
 			{
 				while (BlockSize>0)
@@ -113,6 +113,11 @@ namespace MyTodo
 					// across a 1024-byte boundary stays whole.
 					Bytes.Write(Block, 0, BlockSize);
 				}
+			}
+			catch (Exception E)
+			{
+				MessageBox.Show("Unable to read Todofile:\n"+E.Message);
+				return;
 			}
 			finally
 			{
