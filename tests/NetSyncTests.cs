@@ -56,8 +56,7 @@ namespace MyTodo.Tests
 		{
 			TestHelper.Stop(Main);
 			NetSyncManager.proxy = null;
-			RunningConfig.LoadedPluginClasses.Clear();
-			Main = new MainForm(new CommandLine.Utility.Arguments(new string[0]));
+			Main = TestHelper.Restart();
 		}
 
 		static string Ini

@@ -198,9 +198,7 @@ namespace MyTodo.Tests
 			// the name is matched without regard to case
 			RunningConfig.DisabledPlugins = new string[] {"mytodo.clock"};
 			RunningConfig.SaveValue(ConfigType.DisabledPlugins);
-			RunningConfig.LoadedPluginClasses.Clear();
-			MainForm form = new MainForm(new CommandLine.Utility.Arguments(new string[0]));
-			form.Show();
+			MainForm form = TestHelper.Restart();
 			PluginManagerForm window = OpenPlugins(form);
 			try
 			{

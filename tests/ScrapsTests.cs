@@ -169,9 +169,7 @@ namespace MyTodo.Tests
 			RunningConfig.SaveSection("Scraps");
 
 			// the next start, on the same settings file
-			RunningConfig.LoadedPluginClasses.Clear();
-			Main = new MainForm(new CommandLine.Utility.Arguments(new string[0]));
-			Main.Show();
+			Main = TestHelper.Restart();
 			Manager = Find();
 			pad = (ScrapForm)TestHelper.Field(Manager, "sf");
 			Assert.True(pad.Visible);

@@ -26,17 +26,6 @@ namespace MyTodo.Tests
 			Application.DoEvents();
 		}
 
-		/// <summary>Starts the program again on the settings file as it is, as Main does.</summary>
-		static MainForm Restart(params string[] Args)
-		{
-			RunningConfig.LoadConfig();
-			RunningConfig.LoadedPluginClasses.Clear();
-			MainForm form = new MainForm(new CommandLine.Utility.Arguments(Args));
-			form.Show();
-			Application.DoEvents();
-			return form;
-		}
-
 		/// <summary>Tools > Settings...: the dialog the main window opens.</summary>
 		static OptionsForm Options(MainForm Form)
 		{
@@ -76,7 +65,7 @@ namespace MyTodo.Tests
 			Assert.True(form.m_notifyicon.Visible);
 			TestHelper.Stop(form);
 
-			form = Restart();
+			form = TestHelper.Restart();
 			try
 			{
 				Assert.True(RunningConfig.HideClosedTodoItems && RunningConfig.AllowTabs && RunningConfig.TrayIconAlwaysVisible);
@@ -230,7 +219,7 @@ namespace MyTodo.Tests
 			Application.DoEvents();
 			TestHelper.Stop(form);
 
-			form = Restart();
+			form = TestHelper.Restart();
 			try
 			{
 				Assert.Equal(new Size(750, 520), form.Size);
@@ -411,7 +400,7 @@ namespace MyTodo.Tests
 				position = RunningConfig.GetConfig("Scraps", "position");
 			};
 			RunningConfig.ConfigLoaded += loaded;
-			MainForm form = Restart();
+			MainForm form = TestHelper.Restart();
 			RunningConfig.ConfigLoaded -= loaded;
 			TestHelper.Stop(form);
 			Assert.Equal(1, raised);

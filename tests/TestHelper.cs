@@ -18,6 +18,12 @@ namespace MyTodo.Tests
 			if (RunningConfig.CurrentList != null)
 				RunningConfig.CurrentList.Close(true);
 			File.Delete(RunningConfig.ConfigFile);
+			return Restart(Args);
+		}
+
+		/// <summary>Starts the program again on the settings file as it is, as Main does.</summary>
+		public static MainForm Restart(params string[] Args)
+		{
 			RunningConfig.LoadConfig();
 			RunningConfig.LoadedPluginClasses.Clear();
 			MainForm form = new MainForm(new CommandLine.Utility.Arguments(Args));
