@@ -109,7 +109,7 @@ namespace MyTodo.Tests
 				item.Priority = PriorityType.High;
 				OptionsForm opt = Options(form);
 				Click(opt, "btn_edit_fonts");
-				ColorFontPickerForm picker = (ColorFontPickerForm)TestHelper.Field(opt, "p");
+				ColorFontPickerForm picker = (ColorFontPickerForm)TestHelper.Field(opt, "picker");
 				((ListBox)TestHelper.Field(picker, "listBox1")).SelectedIndex = (int)PriorityType.High;
 				((Azuria.Controls.ColorPicker.ColorPicker)TestHelper.Field(picker, "colorpicker")).SelectedColor = Color.DarkOrchid;
 				((ListBox)TestHelper.Field(picker, "listBox1")).SelectedIndex = 6; // Done
@@ -130,7 +130,7 @@ namespace MyTodo.Tests
 				// a style changed after the defaults came back keeps the default colour
 				opt = Options(form);
 				Click(opt, "btn_edit_fonts");
-				picker = (ColorFontPickerForm)TestHelper.Field(opt, "p");
+				picker = (ColorFontPickerForm)TestHelper.Field(opt, "picker");
 				((ListBox)TestHelper.Field(picker, "listBox1")).SelectedIndex = 6; // Done
 				Click(picker, "btn_setdefault");
 				Check(picker, "chbx_bold", true);

@@ -187,8 +187,8 @@ namespace MyTodo {
 			PostItData.AddValue("Post-Its", "postits.sizes", sizes);
 			
 			cs_Zip.ZipArchive Archive = (cs_Zip.ZipArchive)e.Data;
-			byte[] tdt1 = RunningConfig.FileEncoding.GetBytes(cs_IniHandlerDevelop.IniStructure.WriteIni2String(PostItData));
-			Archive["postits"].Write(tdt1, 0, tdt1.Length);
+			byte[] inibuffer = RunningConfig.FileEncoding.GetBytes(cs_IniHandlerDevelop.IniStructure.WriteIni2String(PostItData));
+			Archive["postits"].Write(inibuffer, 0, inibuffer.Length);
 			Logger.Add("PostIt Data written.", Logger.Verbosity.VERYHIGH);
 			
 		}

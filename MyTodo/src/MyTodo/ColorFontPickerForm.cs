@@ -658,10 +658,10 @@ namespace MyTodo
 
 			// Only the first flawed box in red, green, blue order is reported. A later box is
 			// marked only once the earlier ones are valid.
-			int doubledigit = this.FlawedColor();
+			int flawed = this.FlawedColor();
 
 			//If the error was in the red
-			if (doubledigit != 1)
+			if (flawed != 1)
 			{
 				//and the color of the textbox is red
 				if (this.txtbx_red.BackColor == Color.LightCoral)
@@ -671,12 +671,12 @@ namespace MyTodo
 			}
 
 
-			if (doubledigit == 0) //if the inputs are valid
+			if (flawed == 0) //if the inputs are valid
 			{
 				this.UpdateCurrentNode();
 			}
 
-			if (doubledigit == 1) //If there's an error in red
+			if (flawed == 1) //If there's an error in red
 			{//Mark it in red
 				this.txtbx_red.BackColor = Color.LightCoral;
 			}
@@ -692,11 +692,11 @@ namespace MyTodo
 			if (this.SuppressUpdates)
 				return;
 
-			int doubledigit = this.FlawedColor();
+			int flawed = this.FlawedColor();
 
 
 			//If there's no error in here but the color would be red
-			if (doubledigit != 2)
+			if (flawed != 2)
 			{
 				if (this.txtbx_green.BackColor == Color.LightCoral)
 				{
@@ -704,12 +704,12 @@ namespace MyTodo
 				}
 			}
 
-			if (doubledigit == 0) //If there's no error
+			if (flawed == 0) //If there's no error
 			{
 				this.UpdateCurrentNode();
 			}
 
-			if (doubledigit == 2) //if so
+			if (flawed == 2) //if so
 			{
 				this.txtbx_green.BackColor = Color.LightCoral;
 			}
@@ -725,10 +725,10 @@ namespace MyTodo
 			if (this.SuppressUpdates)
 				return;
 
-			int doubledigit = this.FlawedColor();
+			int flawed = this.FlawedColor();
 
 			//If there's no error in here but the color would be red
-			if (doubledigit != 3)
+			if (flawed != 3)
 			{
 				if (this.txtbx_blue.BackColor == Color.LightCoral)
 				{
@@ -737,12 +737,12 @@ namespace MyTodo
 			}
 
 
-			if (doubledigit == 0) //If there's no error
+			if (flawed == 0) //If there's no error
 			{
 				this.UpdateCurrentNode();
 			}
 
-			if (doubledigit == 3) //if ther's an error in the blue textbox
+			if (flawed == 3) //if ther's an error in the blue textbox
 			{
 				this.txtbx_blue.BackColor = Color.LightCoral;
 			}

@@ -357,7 +357,7 @@ namespace MyTodo
 		/// <summary>
 		/// MainForm's Toolbar ImageList
 		/// </summary>
-		public System.Windows.Forms.ImageList foolbar_pics;
+		public System.Windows.Forms.ImageList toolbar_pics;
 		/// <summary>
 		/// Custom MenuItem
 		/// </summary>
@@ -683,7 +683,7 @@ namespace MyTodo
 			this.m_tools_sort_name = new System.Windows.Forms.MenuItem();
 			this.m_tools_sort_rmd = new System.Windows.Forms.MenuItem();
 			this.m_tools_sort_prior = new System.Windows.Forms.MenuItem();
-			this.foolbar_pics = new System.Windows.Forms.ImageList(this.components);
+			this.toolbar_pics = new System.Windows.Forms.ImageList(this.components);
 			this.m_notifyicon = new System.Windows.Forms.NotifyIcon(this.components);
 			this.ctx_tray = new System.Windows.Forms.ContextMenu();
 			this.ctx_tray_show = new System.Windows.Forms.MenuItem();
@@ -1191,12 +1191,12 @@ namespace MyTodo
 			this.m_tools_sort_prior.Text = "By Priority";
 			this.m_tools_sort_prior.Click += new System.EventHandler(this.m_tools_sort_prior_Click);
 			// 
-			// foolbar_pics
+			// toolbar_pics
 			// 
-			this.foolbar_pics.ColorDepth = System.Windows.Forms.ColorDepth.Depth24Bit;
-			this.foolbar_pics.ImageSize = new System.Drawing.Size(16, 16);
-			this.foolbar_pics.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("foolbar_pics.ImageStream")));
-			this.foolbar_pics.TransparentColor = System.Drawing.Color.Transparent;
+			this.toolbar_pics.ColorDepth = System.Windows.Forms.ColorDepth.Depth24Bit;
+			this.toolbar_pics.ImageSize = new System.Drawing.Size(16, 16);
+			this.toolbar_pics.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("toolbar_pics.ImageStream")));
+			this.toolbar_pics.TransparentColor = System.Drawing.Color.Transparent;
 			// 
 			// m_notifyicon
 			// 
@@ -1300,7 +1300,7 @@ namespace MyTodo
 																					   this.bar_tree_deltodo,
 																					   this.bar_tree_rentodo});
 			this.toolbar.DropDownArrows = true;
-			this.toolbar.ImageList = this.foolbar_pics;
+			this.toolbar.ImageList = this.toolbar_pics;
 			this.toolbar.Location = new System.Drawing.Point(0, 0);
 			this.toolbar.Name = "toolbar";
 			this.toolbar.ShowToolTips = true;
@@ -1531,12 +1531,12 @@ namespace MyTodo
 				RunningConfig.CurrentList.HasChanged = true;
 				return;
 			}
-			TodoItem Item_2 = null;
+			TodoItem PrevItem = null;
 			TreeNode tmpnode2 = Node.Parent.Nodes[Node.Index-1];
-			RunningConfig.CurrentList.Items.Switch(Item,(Item_2 = (TodoItem)Node.Parent.Nodes[Node.Index-1].Tag));
+			RunningConfig.CurrentList.Items.Switch(Item,(PrevItem = (TodoItem)Node.Parent.Nodes[Node.Index-1].Tag));
 			// For child items, the pair is switched both in the list-wide Items and in the
 			// parent's Items so that both orders match the tree.
-			Item.Parent.Items.Switch(Item,Item_2);
+			Item.Parent.Items.Switch(Item,PrevItem);
 			TreeNode node_3 = tmpnode2;
 			Node.Parent.Nodes.Remove(tmpnode2);
 			Node.Parent.Nodes.Insert(Node.Index+1,node_3);

@@ -55,7 +55,7 @@ namespace MyTodo
 		/// Erforderliche Designervariable.
 		/// </summary>
 		private System.ComponentModel.Container components = null;
-		private ColorFontPickerForm p;
+		private ColorFontPickerForm picker;
 		public bool OKPressed = false;
 		/// <summary>
 		/// The global font chosen in this dialog; it becomes RunningConfig.DefaultFont on OK.
@@ -649,8 +649,8 @@ namespace MyTodo
 	
 		private void button_cancel_Click(object sender, System.EventArgs e)
 		{
-			if (p != null)
-				p.CloseForm();
+			if (picker != null)
+				picker.CloseForm();
 			Close();
 		}
 
@@ -675,12 +675,12 @@ namespace MyTodo
 			RunningConfig.DefaultFont = NewFont;
 			// Colours and fonts are taken over only if the picker was opened. The arrays are
 			// copied, so later edits in the picker do not reach the running config.
-			if (p != null)
+			if (picker != null)
 			{
-				RunningConfig.PriorityColors = (Color[]) p.PriorityColors.Clone();
-				RunningConfig.PriorityFonts = (Font[]) p.PriorityFonts.Clone();
-				RunningConfig.StatusColors = (Color[]) p.StatusColors.Clone();
-				RunningConfig.StatusFonts = (Font[]) p.StatusFonts.Clone();
+				RunningConfig.PriorityColors = (Color[]) picker.PriorityColors.Clone();
+				RunningConfig.PriorityFonts = (Font[]) picker.PriorityFonts.Clone();
+				RunningConfig.StatusColors = (Color[]) picker.StatusColors.Clone();
+				RunningConfig.StatusFonts = (Font[]) picker.StatusFonts.Clone();
 			}
 
 			if (RunningConfig.CurrentList != null)
@@ -692,8 +692,8 @@ namespace MyTodo
 			WriteINI();
 
 			OKPressed = true;
-			if (p != null)
-				p.CloseForm();
+			if (picker != null)
+				picker.CloseForm();
 			Close();
 		}
 		
@@ -923,9 +923,9 @@ namespace MyTodo
 		/// </summary>
 		private void btn_edit_fonts_Click(object sender, System.EventArgs e)
 		{
-			if (p == null)
-				p = new ColorFontPickerForm();
-			p.Show();
+			if (picker == null)
+				picker = new ColorFontPickerForm();
+			picker.Show();
 		}
 	}
 }

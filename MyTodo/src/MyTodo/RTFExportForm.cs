@@ -280,9 +280,9 @@ namespace MyTodo
 				{
 					// On this path the text is built with CreateRTF before it is read with GetRTF.
 					// Print and PrintPreview are called without that step.
-					PrintHelper.RichTextMaker test = this.Prepare();
-					test.CreateRTF();
-					RichTextBox rtb = test.GetRTF();
+					PrintHelper.RichTextMaker maker = this.Prepare();
+					maker.CreateRTF();
+					RichTextBox rtb = maker.GetRTF();
 					rtb.SaveFile(dlg.FileName, System.Windows.Forms.RichTextBoxStreamType.RichText);
 				}
 				dlg.Dispose();

@@ -459,13 +459,13 @@ namespace MyTodo
     //****
     public void SetTitle()
     {
-      int num = lvt_reminder.Items.Count;
+      int count = lvt_reminder.Items.Count;
 
       this.Text = "Todolist";
-      if(num > 0)
-        this.Text += " - " + num + " Item";
+      if(count > 0)
+        this.Text += " - " + count + " Item";
 
-      if(num > 1)
+      if(count > 1)
         this.Text += "s";
     }//*****
 

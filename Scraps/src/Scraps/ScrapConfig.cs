@@ -16,16 +16,16 @@ namespace Scraps
         /// <summary>
         /// The manager whose hotkey this dialog edits.
         /// </summary>
-        ScrapManager moo;
+        ScrapManager manager;
         /// <summary>
         /// Initializes a new instance of the <see cref="ScrapConfig"/> class
         /// </summary>
-        public ScrapConfig(ScrapManager moo)
+        public ScrapConfig(ScrapManager manager)
         {
             InitializeComponent();
-            this.moo = moo;
+            this.manager = manager;
             // This must run after InitializeComponent, which sets LastKey to None.
-            this.txtbx_hotkey.LastKey = moo.HotKey;
+            this.txtbx_hotkey.LastKey = manager.HotKey;
         }
 
         private System.Windows.Forms.Button btn_cancel;
@@ -99,7 +99,7 @@ namespace Scraps
         {
             // The HotKey setter stores and re-registers the key only when it differs from the
             // stored one.
-            moo.HotKey = this.txtbx_hotkey.LastKey;
+            manager.HotKey = this.txtbx_hotkey.LastKey;
             this.Close();
         }
         /// <summary>
@@ -111,7 +111,7 @@ namespace Scraps
         {
             // Configure clears the live shortcut before showing this dialog, so cancelling
             // reapplies the stored key.
-            moo.ApplyHotKey(moo.HotKey);
+            manager.ApplyHotKey(manager.HotKey);
             this.Close();
         }
     }

@@ -262,23 +262,23 @@ namespace Scraps
                 // created if none is found.
                 if (ScrapItem == null || ScrapItem.ParentTodoList != List || !List.Items.Contains(ScrapItem))
                 {
-                    bool trutsch = false;
-                    foreach (TodoItem iitem in List.Items)
+                    bool found = false;
+                    foreach (TodoItem item in List.Items)
                     {
-                        if (iitem.Name == "Scraps")
+                        if (item.Name == "Scraps")
                         {
-                            ScrapItem = iitem;
-                            trutsch = true;
+                            ScrapItem = item;
+                            found = true;
                             break;
                         }
                     }
-                    if (trutsch == false)
+                    if (found == false)
                     {
                         ScrapItem = List.NewItem("Scraps", null, false);
                     }
                 }
-                TodoItem nuitem = List.NewItem(name, ScrapItem, false);
-                nuitem.Description = ScrapText;
+                TodoItem newItem = List.NewItem(name, ScrapItem, false);
+                newItem.Description = ScrapText;
                 // Only a filed scrap clears the window. If the path dialog is cancelled, the text
                 // stays.
                 sf.ScrapText = "";
@@ -290,8 +290,8 @@ namespace Scraps
                 psf.ShowDialog();
                 if (psf.Save == true)
                 {
-                    TodoItem nuitem = List.NewItem(psf.TodoName, psf.ParentItem, false);
-                    nuitem.Description = ScrapText;
+                    TodoItem newItem = List.NewItem(psf.TodoName, psf.ParentItem, false);
+                    newItem.Description = ScrapText;
                     sf.ScrapText = "";
                 }
             }

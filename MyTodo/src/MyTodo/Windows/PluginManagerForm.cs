@@ -317,12 +317,11 @@ namespace MyTodo.Windows
 		public string DefaultTitle(Type Subclass)
 		{
 			object[] customAttributes = GetParentAssembly(Subclass).GetCustomAttributes(true);
-			foreach (object obj1 in customAttributes)
+			foreach (object attribute in customAttributes)
 			{
-				Type type1 = obj1.GetType();
-				if (type1 == typeof(AssemblyTitleAttribute))
+				if (attribute.GetType() == typeof(AssemblyTitleAttribute))
 				{
-					return ((AssemblyTitleAttribute)obj1).Title.ToString();
+					return ((AssemblyTitleAttribute)attribute).Title.ToString();
 				}
 			}
 			return null;
@@ -334,12 +333,11 @@ namespace MyTodo.Windows
 		public string DefaultDescription(Type Subclass)
 		{
 			object[] customAttributes = GetParentAssembly(Subclass).GetCustomAttributes(true);
-			foreach (object obj1 in customAttributes)
+			foreach (object attribute in customAttributes)
 			{
-				Type type1 = obj1.GetType();
-				if (type1 == typeof(AssemblyDescriptionAttribute))
+				if (attribute.GetType() == typeof(AssemblyDescriptionAttribute))
 				{
-					return ((AssemblyDescriptionAttribute)obj1).Description.ToString();
+					return ((AssemblyDescriptionAttribute)attribute).Description.ToString();
 				}
 			}
 			return null;
@@ -364,7 +362,7 @@ namespace MyTodo.Windows
 			TileBoxItem Item = (TileBoxItem)listBox1.SelectedItem;
 			if (Item.Enabled == false)
 			{
-				string _Sub = ((AssemblyInfo)Item.Tag).SubClass.FullName;
+				string FullName = ((AssemblyInfo)Item.Tag).SubClass.FullName;
 				
 				int Offset = 0;
 				// The new list is one entry shorter than the stored one, holding every name except
@@ -372,7 +370,7 @@ namespace MyTodo.Windows
 				NewArray = new string[RunningConfig.DisabledPlugins.Length - 1];
 				foreach(string val in RunningConfig.DisabledPlugins)
 				{	// Goes through all values, adds all except current
-					if (string.Compare(val, _Sub, true) != 0)
+					if (string.Compare(val, FullName, true) != 0)
 					{
 						NewArray[Offset] = val;
 						++Offset;

@@ -54,30 +54,30 @@ namespace System.Windows.Forms
         /// <param name="down"></param>
         void SetKey(KeyEventArgs e, bool down)
         {
-        	Keys e2 = 0;
+        	Keys key = 0;
 
         	// A modifier pressed alone gives no key code, only its flag. Ctrl alone then yields
         	// Keys.Control with an empty key part.
         	if (e.KeyCode != Keys.ControlKey && e.KeyCode != Keys.Menu &&
         	    e.KeyCode != Keys.ShiftKey)
         	{
-        		e2 = e.KeyCode;
+        		key = e.KeyCode;
         	}
 
         	if (e.Control)
-        		e2 = e2 | Keys.Control;
+        		key = key | Keys.Control;
 
         	if (e.Alt)
-        		e2 = e2 | Keys.Alt;
+        		key = key | Keys.Alt;
 
         	if (e.Shift)
-        		e2 = e2 | Keys.Shift;
+        		key = key | Keys.Shift;
 
             // Only key down records the combination. Releasing keys leaves the last combination
             // shown.
             if (down)
             {
-                _lastkey = e2;
+                _lastkey = key;
                 SetText(LastKey);
             }
         }
