@@ -48,7 +48,7 @@ namespace MyTodo
 			{
 				m_todo_import_old.Text="Pre MyTodo 1.1 Files";
 				m_todo_import_old.Click+=new EventHandler(m_todo_import_old_Click);
-				((Menu) Main.MyForm.m_todo_import).MenuItems.Add(m_todo_import_old);
+				Main.MyForm.m_todo_import.MenuItems.Add(m_todo_import_old);
 				// the index takes effect only once the item is in the menu
 				m_todo_import_old.Index=1;
 			}

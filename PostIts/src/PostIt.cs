@@ -43,7 +43,7 @@ namespace MyTodo
             // The delegate is kept in a field so Dispose can remove this same instance from the
             // static event. While it stays subscribed, the static event keeps this PostIt
             // reachable.
-            TodoItem.ItemChanged += this.ItemChanged = (TodoItemChangedEventHandler)(this.TodoItem_Changed);
+            TodoItem.ItemChanged += this.ItemChanged = this.TodoItem_Changed;
 
             // Runs before Show so the note first appears on a visible monitor.
             this.CheckBounds();
@@ -90,7 +90,7 @@ namespace MyTodo
             this.MyForm.PostItSize = PostItSize;
 
             // Same reason as in the other constructor: Dispose removes this exact delegate.
-            TodoItem.ItemChanged += this.ItemChanged = (TodoItemChangedEventHandler)(this.TodoItem_Changed);
+            TodoItem.ItemChanged += this.ItemChanged = this.TodoItem_Changed;
 
             this.CheckBounds();
 
@@ -396,9 +396,6 @@ namespace MyTodo
         {
             try
             {
-                int width = b.Width;
-                int height = b.Height;
-
                 Graphics g = Graphics.FromImage(b);
 
                 Font MyHeadFont = PostItManager.PostItFontTitle;
@@ -431,7 +428,6 @@ namespace MyTodo
         /// </summary>
         private string TruncateString(string str, Font font, Graphics g, int width)
         {
-            SizeF largeStringSize = g.MeasureString("...", font, Int32.MaxValue, StringFormat.GenericTypographic);
             int strw = StringHelper.MeasureDisplayStringWidth(g, str, font);
             int fontw = StringHelper.MeasureDisplayStringWidth(g, "...", font);
 

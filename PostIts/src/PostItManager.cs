@@ -145,7 +145,7 @@ namespace MyTodo {
 						// 2i+1; "10,20,300,40" puts the second note at 300,40.
 						PostIt CurrentItem = new PostIt(MyList, Convert.ToInt32(TaskIDs[i]), new Point(Convert.ToInt32(Lokations[2*i]), Convert.ToInt32(Lokations[2*i+1])),Convert.ToInt32(Settings[i]), CurrentSize);
 						this.PostIts.Add(CurrentItem);
-						Logger.Add("PostIts: PostIt for item " + TaskIDs[i] + " created at position " + ((Control)(CurrentItem.MyForm)).Location.X + "," + ((Control)(CurrentItem.MyForm)).Location.Y, Logger.Verbosity.VERYHIGH);
+						Logger.Add("PostIts: PostIt for item " + TaskIDs[i] + " created at position " + CurrentItem.MyForm.Location.X + "," + CurrentItem.MyForm.Location.Y, Logger.Verbosity.VERYHIGH);
 					}
 				} else {
 					Logger.Add("PostIts: No PostIts found", Logger.Verbosity.MEDIUM);

@@ -534,10 +534,9 @@ namespace MyTodo
 			if (m.Msg == WM_SYSCOMMAND && RunningConfig.ShowMinTrayButton == 0)
 			{
 				//we have a interesting message.
-				IntPtr wParam = m.WParam;
 				// This only runs when ShowMinTrayButton is 0. In that mode the title-bar close
 				// hides the form to the tray instead of closing it.
-				Int32 value = wParam.ToInt32();
+				Int32 value = m.WParam.ToInt32();
 				// Was it the default Close-Button? The close that follows (from Windows, or the
 				// WM_CLOSE Mono sends after SC_CLOSE) is turned into hiding by tmain_Closing.
 				if (value == SC_CLOSE)
@@ -1525,21 +1524,19 @@ namespace MyTodo
 				// selected node itself is never detached, so the selection stays.
 				TreeNode tmpnode = tview.Nodes[Node.Index-1];
 				RunningConfig.CurrentList.Items.Switch(Item,(TodoItem)tview.Nodes[Node.Index-1].Tag);
-				TreeNode node_2 = tmpnode;
 				tview.Nodes.Remove(tmpnode);
-				tview.Nodes.Insert(Node.Index+1,node_2);
+				tview.Nodes.Insert(Node.Index+1,tmpnode);
 				RunningConfig.CurrentList.HasChanged = true;
 				return;
 			}
-			TodoItem PrevItem = null;
 			TreeNode tmpnode2 = Node.Parent.Nodes[Node.Index-1];
-			RunningConfig.CurrentList.Items.Switch(Item,(PrevItem = (TodoItem)Node.Parent.Nodes[Node.Index-1].Tag));
+			TodoItem PrevItem = (TodoItem)tmpnode2.Tag;
+			RunningConfig.CurrentList.Items.Switch(Item,PrevItem);
 			// For child items, the pair is switched both in the list-wide Items and in the
 			// parent's Items so that both orders match the tree.
 			Item.Parent.Items.Switch(Item,PrevItem);
-			TreeNode node_3 = tmpnode2;
 			Node.Parent.Nodes.Remove(tmpnode2);
-			Node.Parent.Nodes.Insert(Node.Index+1,node_3);
+			Node.Parent.Nodes.Insert(Node.Index+1,tmpnode2);
 			RunningConfig.CurrentList.HasChanged = true;
 		}
 
@@ -1560,13 +1557,12 @@ namespace MyTodo
 					return;
 				RunningConfig.CurrentList.Items.Switch(Item,(TodoItem)tview.Nodes[Node.Index+1].Tag);
 				TreeNode tmpnode = tview.Nodes[Node.Index+1];
-				TreeNode tmpnode_2 = Node;
 				// Here the selected node itself is detached, which drops the selection, so it is
 				// selected again after reinsertion. With A(0), B(1) and A selected: A is removed,
 				// B becomes 0, and A is inserted at 1.
 				tview.Nodes.Remove(Node);
-				tview.Nodes.Insert(tmpnode.Index+1,tmpnode_2);				
-				tview.SelectedNode = tmpnode_2;
+				tview.Nodes.Insert(tmpnode.Index+1,Node);				
+				tview.SelectedNode = Node;
 				RunningConfig.CurrentList.HasChanged = true;
 				return;
 			}
@@ -1577,13 +1573,12 @@ namespace MyTodo
 
 			RunningConfig.CurrentList.Items.Switch(Item,(TodoItem)Node.Parent.Nodes[Node.Index+1].Tag);
 			Item.Parent.Items.Switch(Item,(TodoItem)Node.Parent.Nodes[Node.Index+1].Tag);
-			TreeNode tmpnode_3 = Node.Parent.Nodes[Node.Index+1];
-			TreeNode tmpnode_4 = Node;
+			TreeNode tmpnode2 = Node.Parent.Nodes[Node.Index+1];
 			// The parent is reached through the sibling because Node.Parent is null once Node is
 			// removed.
-			tmpnode_3.Parent.Nodes.Remove(Node);
-			tmpnode_3.Parent.Nodes.Insert(tmpnode_3.Index+1,tmpnode_4);
-			tview.SelectedNode = tmpnode_4;
+			tmpnode2.Parent.Nodes.Remove(Node);
+			tmpnode2.Parent.Nodes.Insert(tmpnode2.Index+1,Node);
+			tview.SelectedNode = Node;
 			RunningConfig.CurrentList.HasChanged = true;
 		}
 
@@ -2203,7 +2198,6 @@ namespace MyTodo
 				m_notifyicon.Visible = RunningConfig.TrayIconAlwaysVisible || !this.Visible;
 				Logger.Add("Settings applied");
 			}
-			tmpform = null;
 			this.m_tools_options.Enabled = true;
 		}
 

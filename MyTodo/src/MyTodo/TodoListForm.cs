@@ -149,7 +149,7 @@ namespace MyTodo
 
 			m_SystemMenu = SystemMenu.FromForm( this );
 			m_SystemMenu.InsertSeparator(0);
-			m_SystemMenu.InsertMenu(0, (int)m_StickerID, type);
+			m_SystemMenu.InsertMenu(0, m_StickerID, type);
 
     }//*****
 
@@ -198,11 +198,9 @@ namespace MyTodo
     {
 	    if(m.Msg == WM_SYSCOMMAND)
 			{
-				IntPtr iptr = m.WParam;
-
 				// ToInt32 can overflow on a 64-bit WParam with high bits set. Commands compared
 				// here fit in 32 bits.
-				Int32 command = iptr.ToInt32();
+				Int32 command = m.WParam.ToInt32();
  
 				if(command == m_StickerID)
 
@@ -217,7 +215,7 @@ namespace MyTodo
 
         // Closing from the system menu only hides the form, so the window and its timer stay alive
         // for later reminders.
-        if (command == (int)TodoListForm.SC_CLOSE)
+        if (command == SC_CLOSE)
         {
           this.Hide();
           return;

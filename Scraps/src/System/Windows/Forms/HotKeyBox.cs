@@ -88,19 +88,19 @@ namespace System.Windows.Forms
         void SetText(Keys byKey)
         {
             string text = "";
-            if (((int)byKey & (int)Keys.Control) != 0)
+            if ((byKey & Keys.Control) != 0)
                 text += " + CTRL";
-            if (((int)byKey & (int)Keys.Alt) != 0)
+            if ((byKey & Keys.Alt) != 0)
                 text += " + ALT";
-            if (((int)byKey & (int)Keys.Shift) != 0)
+            if ((byKey & Keys.Shift) != 0)
                 text += " + SHIFT";
             // Clears the modifier bits so only the key code remains.
-            int rest = ((int)byKey) &
-                ~((int)Keys.Control) &
-                ~((int)Keys.Alt) &
-                ~((int)Keys.Shift);
+            Keys rest = byKey &
+                ~Keys.Control &
+                ~Keys.Alt &
+                ~Keys.Shift;
             if (rest != 0)
-                text += " + " + ((Keys)rest).ToString();
+                text += " + " + rest.ToString();
             // Cuts the leading " + ". For Keys.None the text is empty and so is the box.
             this.Text = text.Length != 0 ? text.Substring(3) : "";
         }
