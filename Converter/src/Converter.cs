@@ -95,7 +95,7 @@ namespace MyTodo
 
 			// Read the whole file in blocks
 			int BlockSize=1024;
-			byte[] Block = new byte[1024];
+			byte[] Block = new byte[BlockSize];
 
 			string FullFile="";
 			MemoryStream Bytes = new MemoryStream();
@@ -125,11 +125,11 @@ namespace MyTodo
 			}
 			FullFile = RunningConfig.FileEncoding.GetString(Bytes.ToArray());
 
-			Logger.Add("Read "+FullFile.Length+" Bytes.", 2);
+			Logger.Add("Read "+FullFile.Length+" Bytes.", Logger.Verbosity.MEDIUM);
 
-			Logger.Add("Data is:\r\n======================================\r\n", 8);
-			Logger.Add(FullFile, 8);
-			Logger.Add("\r\n======================================\r\n", 8);
+			Logger.Add("Data is:\r\n======================================\r\n", Logger.Verbosity.VERYHIGH);
+			Logger.Add(FullFile, Logger.Verbosity.VERYHIGH);
+			Logger.Add("\r\n======================================\r\n", Logger.Verbosity.VERYHIGH);
 
 			// Remove [Data] tag
 			if (FullFile.IndexOf("[Data]") != -1)

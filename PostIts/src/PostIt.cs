@@ -280,7 +280,7 @@ namespace MyTodo
             Logger.Add(
                 "Postit for item " +
                 MyForm.Tag +
-                " bound to pos " + p, 2);
+                " bound to pos " + p, Logger.Verbosity.MEDIUM);
 
             this.MyForm.Location = p;
         }

@@ -1946,28 +1946,28 @@ namespace MyTodo
 			{
 				//Ctrl+D - Item is done
 				if (e.KeyCode == Keys.D)
-					todo_status.SelectedIndex = 1;
+					todo_status.SelectedIndex = (int)TodoStatus.Done;
 				//Ctrl+W - Todo Won't be done
 				if (e.KeyCode == Keys.W)
-					todo_status.SelectedIndex = 2;
+					todo_status.SelectedIndex = (int)TodoStatus.WontBeDone;
 				//Ctrl+P - In Progress
 				if (e.KeyCode == Keys.P)
-					todo_status.SelectedIndex = 3;
+					todo_status.SelectedIndex = (int)TodoStatus.InProgress;
 				//Ctrl+Five - Low
 				if (e.KeyCode == Keys.D5)
-					todo_prior.SelectedIndex = 1;
+					todo_prior.SelectedIndex = (int)PriorityType.Low;
 				//Ctrl+Four - Normal
 				if (e.KeyCode == Keys.D4)
-					todo_prior.SelectedIndex = 2;
+					todo_prior.SelectedIndex = (int)PriorityType.Normal;
 				//Ctrl+Three - High
 				if (e.KeyCode == Keys.D3)
-					todo_prior.SelectedIndex = 3;
+					todo_prior.SelectedIndex = (int)PriorityType.High;
 				//Ctrl+Two - Urgent
 				if (e.KeyCode == Keys.D2)
-					todo_prior.SelectedIndex = 4;
+					todo_prior.SelectedIndex = (int)PriorityType.Urgent;
 				//Ctrl+One - Immediate
 				if (e.KeyCode == Keys.D1)
-					todo_prior.SelectedIndex = 5;
+					todo_prior.SelectedIndex = (int)PriorityType.Immediate;
 				//Ctrl+Zero - Clear
 				if (e.KeyCode == Keys.D0)
 				{
@@ -2227,10 +2227,8 @@ namespace MyTodo
 			if (RunningConfig.CurrentList != null)
 			{
 				tview.Enabled = true;
-				// Indexes follow the toolbar's AddRange order: 2 is bar_file_save and 3 is
-				// bar_reminder. Reordering the buttons changes which ones these lines affect.
-				toolbar.Buttons[2].Enabled = true;
-				toolbar.Buttons[3].Enabled = true;
+				bar_file_save.Enabled = true;
+				bar_reminder.Enabled = true;
 				this.m_todo_save.Enabled = true;
 				this.m_todo_saveas.Enabled = true;
 				this.m_file_print.Enabled = true;
@@ -2245,8 +2243,8 @@ namespace MyTodo
 			else
 			{
 				tview.Enabled = false;
-				toolbar.Buttons[2].Enabled = false;
-				toolbar.Buttons[3].Enabled = false;
+				bar_file_save.Enabled = false;
+				bar_reminder.Enabled = false;
 				this.m_todo_save.Enabled = false;
 				this.m_todo_saveas.Enabled = false;
 				this.m_file_print.Enabled = false;

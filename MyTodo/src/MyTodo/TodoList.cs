@@ -109,7 +109,7 @@ namespace MyTodo
 			}
 			catch (Exception e)
 			{
-				Logger.Add("Error reading " + FileName + ": " + e.Message, 1);
+				Logger.Add("Error reading " + FileName + ": " + e.Message, Logger.Verbosity.LOW);
 				MessageBox.Show("Unable to read the Todofile " + FileName, "MyTodo", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return false;
 			}

@@ -128,9 +128,9 @@ namespace MyTodo
       Sticker = new FormGlue(this.Handle);
       SetSysMenu();
 
-			// Index 3 is "high", which is the default minimum importance. Setting it raises
+			// "high" is the default minimum importance. Setting it raises
 			// cmbx_imp_SelectedIndexChanged, which sets MinImp and rebuilds the list.
-			this.cmbx_imp.SelectedIndex = 3;
+			this.cmbx_imp.SelectedIndex = (int)PriorityType.High;
 			// The subscription is on a static event with no matching removal, so the event keeps
 			// this form alive.
 			TodoItem.ItemChanged += new TodoItemChangedEventHandler(TodoItem_DataChanged);
