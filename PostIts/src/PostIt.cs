@@ -392,7 +392,7 @@ namespace MyTodo
             Note.ParentTodoList.FocusItem(Note);
         }
 
-        private void SetPerPixelBitmapFilename(Bitmap b)
+        private void SetPerPixelBitmap(Bitmap b)
         {
             try
             {

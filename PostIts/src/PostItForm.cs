@@ -48,7 +48,7 @@ namespace MyTodo
             Bitmap old = this.MyBitmap;
             this.MyBitmap = new Bitmap(shared);
             this.BitmapDrawingArea = TextArea(this.MyBitmap);
-            this.SetPerPixelBitmapFilename(this.MyBitmap);
+            this.SetPerPixelBitmap(this.MyBitmap);
             if (old != null)
                 old.Dispose();
 

@@ -121,7 +121,7 @@ namespace MyTodo {
 				// is treated as no notes at all.
 				if (PostItData.GetValue("Post-Its","postits.tags").Trim() != ""){
 					string[] TaskIDs = PostItData.GetValue("Post-Its","postits.tags").Split(',');
-					string[] Lokations =  PostItData.GetValue("Post-Its", "postits.positions").Split(',');
+					string[] Locations =  PostItData.GetValue("Post-Its", "postits.positions").Split(',');
 					string[] Settings = PostItData.GetValue("Post-Its", "postits.settings").Split(',');
 					string[] Sizes;
 					// A file without a sizes entry gives every note Automatic.
@@ -143,7 +143,7 @@ namespace MyTodo {
 						}
 						// Positions are stored as flat X,Y pairs, so note i uses entries 2i and
 						// 2i+1; "10,20,300,40" puts the second note at 300,40.
-						PostIt CurrentItem = new PostIt(MyList, Convert.ToInt32(TaskIDs[i]), new Point(Convert.ToInt32(Lokations[2*i]), Convert.ToInt32(Lokations[2*i+1])),Convert.ToInt32(Settings[i]), CurrentSize);
+						PostIt CurrentItem = new PostIt(MyList, Convert.ToInt32(TaskIDs[i]), new Point(Convert.ToInt32(Locations[2*i]), Convert.ToInt32(Locations[2*i+1])),Convert.ToInt32(Settings[i]), CurrentSize);
 						this.PostIts.Add(CurrentItem);
 						Logger.Add("PostIts: PostIt for item " + TaskIDs[i] + " created at position " + CurrentItem.MyForm.Location.X + "," + CurrentItem.MyForm.Location.Y, Logger.Verbosity.VERYHIGH);
 					}
